@@ -1,0 +1,18 @@
+using UnityEngine;
+using PeldeLix.Module.Pooling;
+
+public class CollectiblePoolObject : PoolObject {
+
+    /// <summary>
+    /// Pooled instances are toggled instead of destroyed, so spawn and despawn must mirror each
+    /// other.
+    /// </summary>
+    public override void AfterSpawn() {
+        base.gameObject.SetActive(true);
+    }
+
+    public override void BeforeDespawn() {
+        base.gameObject.SetActive(false);
+    }
+
+}

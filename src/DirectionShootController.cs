@@ -1,0 +1,7 @@
+using PeldeLix.Module.ShopLocal;
+/// <summary>
+/// MissileController subtype with no members of its own; used by type.
+/// </summary>
+public class DirectionShootController : MissileController
+{
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Normal is 0 and therefore the value of an unset field.
+/// </summary>
+public enum ExplosionType
+{
+	Normal,
+	Shrapnel,
+}

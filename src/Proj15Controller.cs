@@ -1,0 +1,9 @@
+using UnityEngine;
+using PeldeLix.Module.ShopLocal;
+
+/// <summary>
+/// MissileController subtype with no members of its own; used by type.
+/// </summary>
+public class Proj15Controller : MissileController
+{
+}

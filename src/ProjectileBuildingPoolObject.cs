@@ -1,0 +1,22 @@
+using UnityEngine;
+using PeldeLix.Module.Pooling;
+
+public class ProjectileBuildingPoolObject : PoolObject {
+
+    public override void AfterSpawn() {
+        base.gameObject.SetActive(true);
+    }
+
+    public override void BeforeDespawn() {
+        base.gameObject.SetActive(false);
+
+        // A WeaponLifeTime added while in use is removed, so a reused projectile does not carry an
+        // old timer.
+        WeaponLifeTime temp;
+        temp = GetComponent<WeaponLifeTime>();
+        if (temp != null) {
+            Destroy(temp);
+        }
+    }
+
+}
