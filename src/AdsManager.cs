@@ -1,25 +1,17 @@
 using System;
-using PeldeLix.Audio;
-using PeldeLix.Core;
 using PeldeLix.Module;
 using PeldeLix.Module.AdsCenter;
 using PeldeLix.Module.Cache;
-using PeldeLix.Module.Event;
-using PeldeLix.Module.Global;
 using PeldeLix.Module.IAPModule;
 using PeldeLix.Module.Invoke;
 using PeldeLix.Module.Notification;
 using PeldeLix.Module.Rating;
-using PeldeLix.Module.ScrollSnap;
 using PeldeLix.Module.ShopLocal;
-using PeldeLix.Module.Skin;
 using PeldeLix.Tools.Extensions;
-using PeldeLix.Utils;
 using RSG;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.Purchasing;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 
 /// <summary>
@@ -119,7 +111,7 @@ public class AdsManager : MonoBehaviour
         DisplayType displayType = GetDisplayType(nbGamesPlayed);
         // The counter goes up even when nothing is displayed, so with displays of length 3 the
         // fourth finished game and every later one reach the interstitial default.
-        DataCache.CacheValue<int>(nbGamesPlayed + 1, numberOfGamesFinishedKey);
+        DataCache.CacheValue(nbGamesPlayed + 1, numberOfGamesFinishedKey);
 
         var prm = new Promise<bool>();
 
@@ -155,7 +147,7 @@ public class AdsManager : MonoBehaviour
                     });
         };
 
-        if (displayType == DisplayType.Nothing)
+        if (displayType == DisplayType.None)
         {
             return Promise<bool>.Resolved(false);
         }

@@ -7,7 +7,6 @@ using PeldeLix.Module.Cache;
 using PeldeLix.Module.ShopLocal;
 using PeldeLix.Services.ExternalServices.Analytics;
 using UnityEngine;
-using UnityEngine.WSA;
 
 /// <summary>
 /// Wraps AnalyticsCenter calls with the parameter names and event names used for game events.

@@ -30,7 +30,7 @@ public class ArenaSpawnSpot : MonoBehaviour {
         .AddDelay(0.5f)
         .AddMethod(() => {
             Destroy(fx, 0.5f);
-            Extensions.CountTo(0, 1, 0.5f, 
+            Extensions.CountTo(0f, 1f, 0.5f, 
             (val) => {
                 go.SetScale(val);
             },()=> { 

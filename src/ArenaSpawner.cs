@@ -16,6 +16,7 @@ public class ArenaSpawner : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         // Waves past the last round reuse the last round.
+        wave = GameManager.Instance.arenaState.roundNb - 1;
         round = arenaVars.rounds[Mathf.Min(arenaVars.rounds.Length-1,wave)];
         spawnableTypes = round.enemiesType.getTypes();
         spots = FindObjectsOfType<ArenaSpawnSpot>().ToList();

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using PeldeLix.Module.Cache;
 using PeldeLix.Module.Invoke;
 using PeldeLix.Module.ShopLocal;
-using PeldeLix.Module.StateMachine;
 using UnityEngine;
 
 /// <summary>

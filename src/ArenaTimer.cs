@@ -1,7 +1,6 @@
 using UnityEngine;
 using PeldeLix.Module.Cache;
 using PeldeLix.Module.Invoke;
-using PeldeLix.Module.StateMachine;
 using TMPro;
 
 /// <summary>

@@ -27,7 +27,7 @@ public class CollectibleMagnet : MonoBehaviour {
 
         // Force mode accelerates the pickup inside the magnet range. Velocity mode, once it is
         // near the player, moves it at a fixed speed.
-        if(status == MagnetStatus.None)
+        if(status == MagnetStatus.Static)
         {
             return;
         }

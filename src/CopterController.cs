@@ -94,6 +94,7 @@ public class CopterController : MonoBehaviour
     {
         if (coll.gameObject.tag == "EndLevel")
         {
+            GetComponent<CopterLifeController>().win(true);
             SceneManager.LoadScene(0);
         }
         else if (coll.gameObject.tag == "WindZone")

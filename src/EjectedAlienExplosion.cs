@@ -2,7 +2,6 @@ using Com.LuisPedroFonseca.ProCamera2D;
 using PeldeLix.Module.Invoke;
 using PeldeLix.Module.Pooling;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Alien thrown from the boss: with canShootForCombos set, bullet hits knock it away and spawn

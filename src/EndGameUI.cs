@@ -96,7 +96,7 @@ public class EndGameUI : MonoBehaviour
         .AddDelay(0.01f)
         .AddMethod(delegate
         {
-            currentLevel.EndGame(victory: true);
+            currentLevel.EndGame(true);
             // update quick actions on success
             SetupQuickAction();
         })

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using PeldeLix.Module.Pooling;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 /// <summary>
 /// Needs the MissileController on the same object because Start reads its doNotExplodeOnLayers mask

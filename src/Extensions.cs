@@ -99,7 +99,7 @@ public static class Extensions
         while (timer < duration)
         {
             float progress = timer / duration;
-            progress = Easings.Interpolate(progress, easing);
+            progress = Easings.Easing.Interpolate(progress, easing);
             // Truncates toward zero, so the last frame before the end may be short of target;
             // target is always sent at the end.
             start = (int)(initialValue + progress * diff);
@@ -130,7 +130,7 @@ public static class Extensions
         while (timer < duration)
         {
             float progress = timer / duration;
-            progress = Easings.Interpolate(progress, easing);
+            progress = Easings.Easing.Interpolate(progress, easing);
             start = (initialValue + progress * diff);
             stepAction(start);
             yield return null;

@@ -336,7 +336,7 @@ public class FireType : ScriptableObject {
 
     Vector3 getDirection(Vector3 playerDirection, GameObject shooterObject, IShooter iShooter, Transform target) {
         switch (direction) {
-            case Direction.ShooterDirection:
+            case Direction.Straight:
                 return playerDirection.x > 0 ? Vector3.right : Vector3.left;
 
             case Direction.Copter:
@@ -363,7 +363,7 @@ public class FireType : ScriptableObject {
                 // Needs a non-null target; other directions ignore it.
                 return (target.position - iShooter.GetMissileStartingPosition()).normalized;
 
-            case Direction.ShooterFixedAngle:
+            case Direction.FixedAngle:
             default:
                 return getVectorFromAngle(playerDirection.x > 0, fixedAngle);
         }

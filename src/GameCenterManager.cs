@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PeldeLix.Extensions;
-using NativePlugins;
 using UnityEngine;
 using VoxelBusters.NativePlugins;
-using VoxelBusters.NativePlugins.Internal;
 using VoxelBusters.Utility;
 
 /// <summary>

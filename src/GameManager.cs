@@ -1,8 +1,6 @@
-using PeldeLix.Utils;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public enum GameStatus { MainMenu = 0, InGame, EndRound, EndGame }
 /// <summary>
 /// Singleton that survives scene loads; a duplicate created when the menu scene reloads hands
 /// control back to the first instance and destroys itself.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PeldeLix.Extensions;
 using PeldeLix.Module.Invoke;
 using TMPro;
 using UnityEngine;
@@ -187,16 +186,16 @@ public class InGameUIManager : MonoBehaviour
         SoundManager.Instance.startLoseJingle();
         LevelManager lvlManager = GameManager.Instance.levelManager;
         GameManager.Instance.analyticsManager.EndGame(
-            win: false, 
-            level: lvlManager.currentLevel.level,
-            item: PeldeLix.Module.ShopLocal.ShopManager.Instance.playersItem, 
-            nbUnlocked: PeldeLix.Module.ShopLocal.ShopManager.Instance.nbUnlocked, 
-            nbLevelsUnlocked: lvlManager.getNbUnlocked(),
-            duration: GetTime(),
-            enemiesKilled: lvlManager.currentLevel.killedEnemies,
-            livesRemaining: lvlManager.currentLevel.remainingLife,
-            collectiblesGot: lvlManager.currentLevel.collectedCollectibles,
-            score: 0
+            false, 
+            lvlManager.currentLevel.level,
+            PeldeLix.Module.ShopLocal.ShopManager.Instance.playersItem, 
+            PeldeLix.Module.ShopLocal.ShopManager.Instance.nbUnlocked, 
+            lvlManager.getNbUnlocked(),
+            GetTime(),
+            lvlManager.currentLevel.killedEnemies,
+            lvlManager.currentLevel.remainingLife,
+            lvlManager.currentLevel.collectedCollectibles,
+            0
             );
     }
 

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using PeldeLix.Extensions;
-using PeldeLix.Install;
 using PeldeLix.Module.Cache;
-using NativePlugins.Deeplinking;
 using UnityEngine;
 
 public class LevelManager : MonoBehaviour

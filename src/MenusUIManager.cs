@@ -7,7 +7,6 @@ using PeldeLix.Module.Invoke;
 using UnityEngine.UI.Extensions;
 using Easings;
 using PeldeLix.Module.ShopLocal;
-using PeldeLix.Module.SocialNetwork;
 using PeldeLix.Tools.Extensions;
 
 /// <summary>

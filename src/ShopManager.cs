@@ -1,6 +1,5 @@
 using UnityEngine;
 using PeldeLix.Module.ShopLocal;
-using PeldeLix.Module.Tutorial;
 using System;
 using PeldeLix.Module.Invoke;
 using PeldeLix.Module.Notification;

@@ -70,7 +70,7 @@ namespace PeldeLix.Module.Cache
 			CacheJSONObject (jsonObj, key, time: time, timeUnit: timeUnit, keepOnLogout: keepOnLogout);
 		}
 
-		public static int GetInt(string key, int defaultValue = -1, bool forceReset = false)
+		public static int GetInt(string key, int defaultValue = 0, bool forceReset = false)
 		{
 			JSONObject jsonObj = GetJSONObject (key, forceReset);
 			if (jsonObj == null)
@@ -189,7 +189,7 @@ namespace PeldeLix.Module.Cache
 		{
 			List<T> ls = GetList<T> (key, forceReset);
 			if (ls == null || ls.Count == 0)
-				return null;
+				return default(T);
 			return ls [0];
 		}
 

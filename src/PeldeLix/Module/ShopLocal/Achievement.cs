@@ -32,8 +32,8 @@ namespace PeldeLix.Module.ShopLocal {
 			if(this.type == AchievementType.Once) {
 				return DataCache.GetInt(oneTimeAchievementKey) == 0 ? 0 : 1;
 			}else {
-				// Lifetime reads the best-stats record, other types read the current stats.
-				JSONObject s = this.type == AchievementType.Lifetime ? getStats(true) : getStats(false);
+				// Total reads the best-stats record, other types read the current stats.
+				JSONObject s = this.type == AchievementType.Total ? getStats(true) : getStats(false);
 				return s[category] != null ? s[category].AsInt : 0;
 			}
 		}

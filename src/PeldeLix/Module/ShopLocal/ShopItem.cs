@@ -63,7 +63,7 @@ namespace PeldeLix.Module.ShopLocal {
 		}
 
 		public bool isUnlocked() {
-			if(this.unlockType == UnlockType.Default) return true;
+			if(this.unlockType == UnlockType.None) return true;
 			else if(this.unlockType == UnlockType.Premium || unlockType == UnlockType.PremiumPack) {
 				// Premium items share the pack's bundle flag, so one purchase unlocks every item
 				// with that bundle id.
@@ -130,7 +130,7 @@ namespace PeldeLix.Module.ShopLocal {
 		}
 
 		public void TryToUnlock() {
-			if(this.unlockType == UnlockType.Default) {
+			if(this.unlockType == UnlockType.None) {
 				return;
 			}
 
@@ -322,9 +322,9 @@ namespace PeldeLix.Module.ShopLocal {
 			DataCache.CacheValue(0, shouldAnimateUnlockKey + this.name);
 			if(updateMarker) ShopManager.Instance.newItemsToSee --;
 
-			// The unlock reveal always ends in Selected for the player's item and Locked for any
+			// The unlock reveal always ends in Selected for the player's item and Unlocked for any
 			// other.
-			ui.setUIType(this == ShopManager.Instance.playersItem ? ShopItemUIType.Selected : ShopItemUIType.Locked);
+			ui.setUIType(this == ShopManager.Instance.playersItem ? ShopItemUIType.Selected : ShopItemUIType.Unlocked);
 		}
 		#endregion
 		
