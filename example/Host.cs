@@ -7,6 +7,8 @@ using System.Linq;
 using System.Reflection;
 using CnControls;
 using PeldeLix.Libs.JSON;
+using PeldeLix.Module.AdsCenter;
+using PeldeLix.Module.AnalyticsModule;
 using PeldeLix.Module.Cache;
 using PeldeLix.Module.IAPModule;
 using PeldeLix.Module.Notification;
@@ -52,8 +54,8 @@ namespace Example
         /// <summary>
         /// Static state of the game and its framework that outlives the destroyed objects of a
         /// previous Start (it would outlive nothing in a new process): DataCache's caches, the
-        /// achievements read, the notification subscribers, the store, pending cache writes, the
-        /// joystick.
+        /// achievements read, the notification subscribers, the ads and analytics centres, the
+        /// store, pending cache writes, the joystick.
         /// </summary>
         static void ForgetStatics()
         {
@@ -63,6 +65,8 @@ namespace Example
             DataCache.IsInitiliazed = false;
             Make.Set(typeof(Achievement), "achievementsDone", new Dictionary<string, bool>());
             Make.Set(typeof(NotificationCenter), "_default", null);
+            Make.Set(typeof(AdsCenter), "<Instance>k__BackingField", null);
+            Make.Set(typeof(AnalyticsCenter), "provider", null);
             Make.Set(typeof(IAPManager), "instance", null);
             Make.Set(typeof(IAPManager), "m_StoreController", null);
             Make.Set(typeof(IAPManager), "m_StoreExtensionProvider", null);
@@ -198,6 +202,8 @@ namespace Example
             }
             if (component == null)
                 throw new ArgumentException("no " + (slash < 0 ? "active " : "") + typeName + (slash < 0 ? "" : " on " + target.Substring(0, slash)));
+            if (!component.gameObject.activeInHierarchy)
+                throw new ArgumentException(component.name + " is not active");
 
             string[] args = words.Skip(2).ToArray();
             foreach (MethodInfo method in component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == methodName))
@@ -245,7 +251,8 @@ namespace Example
                 + " | status " + (gm != null ? gm.status.ToString() : "-")
                 + " | time " + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + "s x" + Time.timeScale.ToString("0.##", CultureInfo.InvariantCulture)
                 + " | music " + (music != null && music.isPlaying ? music.clip.name : "-")
-                + (gm != null && gm.soundManager.masterGroup.audioMixer.currentSnapshot != null ? " (" + gm.soundManager.masterGroup.audioMixer.currentSnapshot.name + ")" : ""));
+                + (gm != null && gm.soundManager.jingleAudioSource.isPlaying ? " | jingle " + gm.soundManager.jingleAudioSource.clip.name : "")
+                + (gm != null && gm.soundManager.masterGroup.audioMixer.currentSnapshot != null ? " | mix " + gm.soundManager.masterGroup.audioMixer.currentSnapshot.name : ""));
             foreach (GameObject root in EngineHost.RootObjects.ToList())
                 if (root.activeInHierarchy)
                     ShowTree(root, 0, output);
@@ -296,8 +303,7 @@ namespace Example
                     case RawImage r: parts.Add("raw" + Tint(r.color)); break;
                     case Button b: parts.Add(b.interactable ? "button" : "button(off)"); break;
                     case SpriteRenderer s when s.enabled:
-                        parts.Add("sprite=" + (s.sprite != null ? s.sprite.name : "-") + Tint(s.color) + (s.flipX ? " flipped" : "")
-                            + " @" + Vector(go.transform.position));
+                        parts.Add("sprite=" + (s.sprite != null ? s.sprite.name : "-") + Tint(s.color) + (s.flipX ? " flipped" : "") + Place(go));
                         break;
                     case Animator a:
                         var shown = a.boolParameters.Where(p => p.Value).Select(p => p.Key).ToList();
@@ -305,11 +311,21 @@ namespace Example
                         if (shown.Count > 0 || !a.enabled) parts.Add("anim" + (a.enabled ? "" : "(off)") + "=" + (shown.Count > 0 ? string.Join(",", shown) : "-"));
                         break;
                     case Collider2D col when go.GetComponent<SpriteRenderer>() == null:
-                        parts.Add((col.isTrigger ? "trigger" : "solid") + " @" + Vector(go.transform.position));
+                        parts.Add((col.isTrigger ? "trigger" : "solid") + Place(go));
                         break;
                 }
             }
             return parts.Count == 0 ? "" : " " + string.Join(" ", parts);
+        }
+
+        /// <summary>Where a world object is, its tilt and which way it faces.</summary>
+        static string Place(GameObject go)
+        {
+            float angle = go.transform.rotation.eulerAngles.z;
+            if (angle > 180) angle -= 360;
+            return " @" + Vector(go.transform.position)
+                + (Math.Abs(angle) >= 0.5f ? " tilt=" + angle.ToString("0", CultureInfo.InvariantCulture) : "")
+                + (go.transform.localScale.x < 0 ? " facing-left" : "");
         }
 
         static string Quote(string text) => "\"" + (text ?? "").Replace("\n", " ") + "\"";

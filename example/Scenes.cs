@@ -50,17 +50,14 @@ namespace Example
             camera.AddComponent<AudioSource>();
 
             var splash = Ui("Splash");
-            var bg = splash.AddComponent<Image>();
-            var gameManager = BuildGameManager();
-            // The splash wakes the menu root, then the game manager (in that order), so nothing
-            // active under the root may need a manager in Awake/OnEnable: its pages start inactive
-            // and its sound players sit on inactive objects (they play without waking).
-            var root = Ui("MenuRoot", null, false);
             var splashManager = splash.AddComponent<SplashManager>();
-            splashManager.gameManager = gameManager;
+            splashManager.bg = splash.AddComponent<Image>();
+            // The splash may wake the menu root before the game manager, so nothing active under
+            // the root needs a manager in Awake/OnEnable: its pages start inactive and its sound
+            // players sit on inactive objects (they play without waking). The root comes first in
+            // the scene, so MenusUIManager registers (Start) before the managers' Starts use it.
+            var root = Ui("MenuRoot", null, false);
             splashManager.mainMenu = root;
-            splashManager.bg = bg;
-
             var menu = root.AddComponent<MenusUIManager>();
             BuildMainPage(menu, root);
             BuildShopPage(menu, root);
@@ -75,6 +72,7 @@ namespace Example
             var money = Ui("MoneyAnimator", root).AddComponent<CollectedMoneyAnimator>();
             money.icon = Img("MoneyIcon", money.gameObject, "diamond", false).gameObject;
             menu.moneyAnimator = money;
+            splashManager.gameManager = BuildGameManager();
         }
 
         /// <summary>The persistent "GameManager" object; PlayerXPManager first, as it initialises DataCache.</summary>
@@ -147,7 +145,9 @@ namespace Example
                 Btn(name, page);
             menu.BuyNoAdsButton = Btn("NoAdsButton", page);
             menu.MusicImg = Btn("MusicButton", page).GetComponent<Image>();
+            menu.MusicImg.sprite = Sprite("music-on");
             menu.FXImg = Btn("FXButton", page).GetComponent<Image>();
+            menu.FXImg.sprite = Sprite("fx-on");
             menu.MusicOn = Sprite("music-on");
             menu.MusicOff = Sprite("music-off");
             menu.FXOn = Sprite("fx-on");
@@ -519,6 +519,8 @@ namespace Example
             Btn("LostHome", ui.LostCanvas);
             Btn("LostRestart", ui.LostCanvas);
             ui.LoadingCanvas = Ui("Loading", root).AddComponent<RawImage>();
+            ui.LoadingAlien = Img("LoadingAlien", ui.LoadingCanvas.gameObject, "alien");
+            ui.LoadingText = Tmp("LoadingText", ui.LoadingCanvas.gameObject, "Loading");
             ui.fadeDelay = 0.3f;
             ui.fadeDuration = 0.5f;
         }

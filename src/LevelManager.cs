@@ -34,6 +34,12 @@ public class LevelManager : MonoBehaviour
     [HideInInspector]
     public bool inArena = true;
 
+    private void Start()
+    {
+        // Every level's saved progress (and its hardcore twin) is read once at boot.
+        foreach (Level l in levels) l.Load();
+    }
+
     public void StartArena()
     {
         StartArena(null);

@@ -21,8 +21,8 @@ public class SplashManager : MonoBehaviour
         // An existing GameManager means the splash was reloaded, so it is skipped without a fade.
         if (GameManager.Instance != null)
         {
-            mainMenu.SetActive(true);
             gameManager.SetActive(true);
+            mainMenu.SetActive(true);
             Destroy(this.gameObject);
         }
         else
@@ -92,8 +92,8 @@ public class SplashManager : MonoBehaviour
 
     void GoToMainMenu()
     {
-        mainMenu.SetActive(true);
         gameManager.SetActive(true);
+        mainMenu.SetActive(true);
 
         var c = Color.white;
         // Fades the background alpha from 1 to 0 over one second, then destroys the splash.

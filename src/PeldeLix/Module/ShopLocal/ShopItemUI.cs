@@ -25,10 +25,7 @@ namespace PeldeLix.Module.ShopLocal {
 		#endregion
 
 		public RectTransform rectTransform {
-			get {
-				RectTransform rt = transform as RectTransform;
-				return rt != null ? rt : GetComponent<RectTransform>();
-			}
+			get { return transform as RectTransform; }
 		}
 
 		#region life cycle
@@ -137,7 +134,7 @@ namespace PeldeLix.Module.ShopLocal {
 				case ShopItemUIType.Rewarded: return shopItem.getRemainingRewarded() + " videos";
 				case ShopItemUIType.Mobile: return "Mobile only";
 				case ShopItemUIType.Premium: return "Premium";
-				case ShopItemUIType.PremiumPack: return shopItem.isUnlocked() ? "Purchased" : shopItem.priceText;
+				case ShopItemUIType.PremiumPack: return shopItem.isUnlocked() ? "Purchased" : ("Buy " + shopItem.priceText).Trim();
 				default: return string.Empty;
 			}
 		}
