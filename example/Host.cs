@@ -72,8 +72,10 @@ namespace Example
             Make.Set(typeof(IAPManager), "m_StoreExtensionProvider", null);
             Make.Set(typeof(MainThreadExecutor), "fixedUpdateActions", new List<Action>());
             Make.Set(typeof(MainThreadExecutor), "updateActions", new List<Action>());
-            CnInputManager.SetAxis("Horizontal", 0);
-            CnInputManager.SetAxis("Vertical", 0);
+            // The joystick's axes and pressed buttons (a press is kept by frame number, which
+            // restarts at 0).
+            foreach (string field in new[] { "axes", "downFrames" })
+                ((IDictionary)typeof(CnInputManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         }
 
         /// <summary>Runs one command line and returns what it prints (a show, or a one-line error).</summary>
@@ -385,6 +387,7 @@ namespace Example
                 case float f: return f.ToString("0.##", CultureInfo.InvariantCulture);
                 case JSONNode j: return j.ToString();
                 case ICollection list: return "[" + list.Count + "]";
+                case IEnumerable items: return "[" + string.Join(",", items.Cast<object>().Select(Value)) + "]";
                 default: return Convert.ToString(value, CultureInfo.InvariantCulture);
             }
         }

@@ -47,15 +47,13 @@ namespace Example
         {
             var camera = Obj("Main Camera", null, "MainCamera");
             camera.AddComponent<Camera>();
-            camera.AddComponent<AudioSource>();
+            camera.AddComponent<AudioSource>().loop = true; // the music
 
             var splash = Ui("Splash");
             var splashManager = splash.AddComponent<SplashManager>();
             splashManager.bg = splash.AddComponent<Image>();
-            // The splash may wake the menu root before the game manager, so nothing active under
-            // the root needs a manager in Awake/OnEnable: its pages start inactive and its sound
-            // players sit on inactive objects (they play without waking). The root comes first in
-            // the scene, so MenusUIManager registers (Start) before the managers' Starts use it.
+            // The splash wakes the game manager, then the menu root. The root comes first in the
+            // scene, so MenusUIManager registers (Start) before the managers' Starts use it.
             var root = Ui("MenuRoot", null, false);
             splashManager.mainMenu = root;
             var menu = root.AddComponent<MenusUIManager>();
@@ -334,24 +332,19 @@ namespace Example
 
         static void BuildPopups(MenusUIManager menu, GameObject root)
         {
-            var gift = BuildGiftPopup("GiftPopup", root);
-            var giftController = gift.AddComponent<UnlockGiftAnimationController>();
-            FillGiftPopup(giftController, gift);
-            Btn("GiftButton", gift);
-            menu.animationController = giftController;
+            menu.animationController = BuildGiftPopup<UnlockGiftAnimationController>("GiftPopup", root);
+            Btn("GiftButton", menu.animationController.gameObject);
 
-            var rewarded = BuildGiftPopup("RewardedPopup", root);
-            var rewardedController = rewarded.AddComponent<RewardedPopupController>();
-            FillGiftPopup(rewardedController, rewarded);
-            rewardedController.remainingVideosText = Tmp("RewardedRemaining", rewarded);
+            menu.rewardedPopupController = BuildGiftPopup<RewardedPopupController>("RewardedPopup", root);
+            var rewarded = menu.rewardedPopupController.gameObject;
+            menu.rewardedPopupController.remainingVideosText = Tmp("RewardedRemaining", rewarded);
             Btn("RewardedWatch", rewarded);
             Btn("RewardedClose", rewarded);
-            menu.rewardedPopupController = rewardedController;
 
             var noAds = Ui("NoAdsPopup", root);
             var noAdsController = noAds.AddComponent<NoAdsPopupController>();
             noAdsController.animator = noAds.AddComponent<Animator>();
-            noAdsController.giftPlayer = Player("NoAdsSound", noAds, false);
+            noAdsController.giftPlayer = Player("NoAdsSound", noAds);
             noAdsController.giftAppear = Clip("gift-appear");
             noAdsController.giftDisappear = Clip("gift-disappear");
             noAdsController.priceText = Tmp("NoAdsPrice", noAds);
@@ -360,25 +353,21 @@ namespace Example
             menu.noAdsPopupController = noAdsController;
         }
 
-        static GameObject BuildGiftPopup(string name, GameObject root)
+        /// <summary>The gift and rewarded popups: their shared fields have the same names on both classes.</summary>
+        static T BuildGiftPopup<T>(string name, GameObject root) where T : MonoBehaviour
         {
             var go = Ui(name, root);
-            go.AddComponent<Animator>();
-            return go;
-        }
-
-        /// <summary>The fields the gift and rewarded popups share (same names on both classes).</summary>
-        static void FillGiftPopup(MonoBehaviour popup, GameObject go)
-        {
-            Set(popup, "unlockedGiftAnimator", go.GetComponent<Animator>());
-            Set(popup, "unlockedItemImage", Img(go.name + "Item", go));
-            Set(popup, "unlockedItemGreyImage", Img(go.name + "ItemGrey", go));
-            Set(popup, "unlockedItemWeaponImage", Img(go.name + "Weapon", go));
-            Set(popup, "giftPlayer", Player(go.name + "Sound", go, false));
+            var popup = go.AddComponent<T>();
+            Set(popup, "unlockedGiftAnimator", go.AddComponent<Animator>());
+            Set(popup, "unlockedItemImage", Img(name + "Item", go));
+            Set(popup, "unlockedItemGreyImage", Img(name + "ItemGrey", go));
+            Set(popup, "unlockedItemWeaponImage", Img(name + "Weapon", go));
+            Set(popup, "giftPlayer", Player(name + "Sound", go));
             Set(popup, "giftAppear", Clip("gift-appear"));
             Set(popup, "giftDisappear", Clip("gift-disappear"));
             Set(popup, "giftOpen", Clip("gift-open"));
             Set(popup, "confettis", new ParticleSystem[0]);
+            return popup;
         }
 
         // ---------------------------------------------------------------- levels and arenas
@@ -388,7 +377,7 @@ namespace Example
         {
             var camera = Obj("Main Camera", null, "MainCamera");
             camera.AddComponent<Camera>();
-            camera.AddComponent<AudioSource>();
+            camera.AddComponent<AudioSource>().loop = true; // the music
             camera.AddComponent<ProCamera2D>();
             camera.AddComponent<ProCamera2DShake>();
             camera.AddComponent<ProCamera2DCinematics>();

@@ -155,18 +155,16 @@ public class AnalyticsManager: MonoBehaviour
     public void ShowRewardedPopup(bool unlocked)
     {
         var param = new Dictionary<string,object>();
-        param.Add("value", unlocked ? 1 : 0);
-        // Sent under the ShowRatePopup name, so it shares that event with the rate and in-app
-        // popups; only the value tells them apart.
-        sendEvent("ShowRatePopup", param);
+        param.Add("value", unlocked ? 1f : 0f);
+        sendEvent("ShowRewardedPopup", param);
     }
     
     public void ShowInApPopup(bool bought)
     {
         var param = new Dictionary<string,object>();
-        param.Add("value", bought ? 1 : 0);
-        // Also sent as ShowRatePopup, with 1 for bought and 0 otherwise.
-        sendEvent("ShowRatePopup", param);
+        param.Add("value", bought ? 1f : 0f);
+        // 1 for bought and 0 otherwise.
+        sendEvent("ShowInApPopup", param);
     }
 
     public void BuyNoAds()

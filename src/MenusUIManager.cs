@@ -80,6 +80,9 @@ public class MenusUIManager : MonoBehaviour
         // Registers itself first so later status changes can reach this manager.
         GameManager.Instance.menusUiManager = this;
         UpdateUI();
+        // The sound icons follow the saved settings each time the menu scene is built.
+        FXImg.sprite = SoundManager.Instance.fxOn ? FXOn : FXOff;
+        MusicImg.sprite = SoundManager.Instance.musicOn ? MusicOn : MusicOff;
 
         // The no-ads button is hidden only when no-ads is already owned at start.
         if (GameManager.Instance.adsManager.hasNoAds)

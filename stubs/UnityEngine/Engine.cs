@@ -251,9 +251,11 @@ namespace UnityEngine
         }
 
         // Every renderer counts as on screen: its behaviours get OnBecameVisible in its first frame
-        // (again after the object was deactivated). Nothing ever becomes invisible.
+        // with a non-zero scale (again after the object was deactivated). Nothing ever becomes invisible.
         static void Render(GameObject go)
         {
+            Vector3 scale = go.transform.localScale;
+            if (scale.x == 0f || scale.y == 0f) return;
             for (int j = 0; j < go.components.Count; j++)
             {
                 if (!(go.components[j] is Renderer r) || r.visible || !r.enabled || r.destroyed) continue;

@@ -108,8 +108,9 @@ namespace UnityEngine
         // Depth first, this object included, as in Unity.
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            var list = new List<T>();
-            Collect(this, includeInactive, list);
+            // The object itself is always searched; inactive children only with includeInactive.
+            var list = new List<T>(GetComponents<T>());
+            foreach (Transform child in transform) Collect(child.gameObject, includeInactive, list);
             return list.ToArray();
         }
 

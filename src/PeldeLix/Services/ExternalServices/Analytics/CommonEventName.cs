@@ -23,6 +23,11 @@ namespace PeldeLix.Services.ExternalServices.Analytics
             return e._eventName;
         }
 
+        public override string ToString()
+        {
+            return _eventName;
+        }
+
         public static CommonEventName StartGame = new CommonEventName("START_GAME");
 
         public static CommonEventName EndGame = new CommonEventName("END_GAME");
