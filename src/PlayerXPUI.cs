@@ -166,7 +166,8 @@ public class PlayerXPUI : MonoBehaviour {
             }
         }
         else { //Still got levels to do, go to next level exp bar
-            int currentLevelExp = PlayerXPManager.Instance.getXpForLevel(level);
+            // The cost of the level being filled, as earnExp counts it.
+            int currentLevelExp = PlayerXPManager.Instance.getXpForLevel(level - 1);
 
             audioSource.Play();
             Extensions.CountTo(baseExp, currentLevelExp, animationDuration * 2, tmpExp => {
