@@ -42,7 +42,7 @@ public class UnlockGiftAnimationController : MonoBehaviour {
     }
 
     public void SubShowUnlocks() {
-        // When all levels are shown, or a level has no gift, the callback runs and the chain ends.
+        // When all levels are shown, the callback runs and the chain ends.
         if (levelsUnlocked == null || levelsUnlocked.Count <= 0) {
             afterAction?.Invoke();
             return;
@@ -68,8 +68,9 @@ public class UnlockGiftAnimationController : MonoBehaviour {
             }
         }
 
+        // A level without a gift passes on to the next level's.
         if (targetItem == null) {
-            afterAction?.Invoke();
+            SubShowUnlocks();
             return;
         }
 
