@@ -97,6 +97,8 @@ namespace Example
             gm.soundManager = BuildSoundManager(go);
             gm.analyticsManager = go.AddComponent<AnalyticsManager>();
             gm.adsManager = go.AddComponent<AdsManager>();
+            // The second finished game's slot is the centre's first interstitial: shown.
+            gm.adsManager.adOnFirstGame = true;
             gm.adsManager.displays = new[]
             {
                 DisplayType.None, DisplayType.Interstitial, DisplayType.PopupRate, DisplayType.PopupNoAds, DisplayType.PopupRewardedCopter,
@@ -383,7 +385,7 @@ namespace Example
             camera.AddComponent<ProCamera2DCinematics>();
             foreach (string name in LevelAudio)
                 Player(name);
-            Obj("Spawn");
+            Obj("Spawn").At(-5, 2);
             var enemies = Obj("Enemies");
             var collectibles = Obj("Collectibles");
             Obj("EnemiesPaths");
