@@ -57,15 +57,12 @@ public class CopterLifeController : MonoBehaviour
 
     private void Die()
     {
-        over = true;
+        End();
         currentLevel.playerDied = true;
-        currentLevel.time = currentLevel.inGameUiManager.GetTime();
-        currentLevel.inGameUiManager.hideButtons();
 
         if (inArena)
         {
             // The run is over: the round end screen shows the lost layout.
-            FindObjectOfType<ArenaSpawner>().spawnSequence.StopNow();
             GameManager.Instance.status = GameStatus.EndArena;
             GameManager.Instance.LoadYourAsyncScene(GameManager.Instance.menuScene);
         }
@@ -85,22 +82,21 @@ public class CopterLifeController : MonoBehaviour
         if (over)
             return;
 
-        over = true;
+        End();
         currentLevel.levelFinished = true;
-        currentLevel.time = currentLevel.inGameUiManager.GetTime();
-        currentLevel.inGameUiManager.hideButtons();
-
-        if (inArena)
-        {
-            FindObjectOfType<ArenaSpawner>().spawnSequence.StopNow();
-            GameManager.Instance.status = GameStatus.EndRound;
-        }
-        else
-        {
-            GameManager.Instance.status = GameStatus.EndGame;
-        }
+        GameManager.Instance.status = inArena ? GameStatus.EndRound : GameStatus.EndGame;
 
         if (!menuAlreadyLoading)
             GameManager.Instance.LoadYourAsyncScene(GameManager.Instance.menuScene);
+    }
+
+    // A run ends once: the clock stops, the controls hide and, in the arena, the spawns stop.
+    private void End()
+    {
+        over = true;
+        currentLevel.time = currentLevel.inGameUiManager.GetTime();
+        currentLevel.inGameUiManager.hideButtons();
+        if (inArena)
+            FindObjectOfType<ArenaSpawner>().spawnSequence.StopNow();
     }
 }
