@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PeldeLix.Module.Pooling;
 using PeldeLix.Module.ShopLocal;
 using UnityEngine;
 using static Example.Make;

@@ -89,7 +89,7 @@ namespace Example
             {
                 switch (words[0])
                 {
-                    case "call": Call(words, output); break;
+                    case "call": Call(words); break;
                     case "stick":
                         Need(words, 3);
                         CnInputManager.SetAxis("Horizontal", Number(words[1]));
@@ -186,7 +186,7 @@ namespace Example
         }
 
         /// <summary>call [Object/]Component.Method [args]: args are parsed to fit the parameters.</summary>
-        static void Call(string[] words, TextWriter output)
+        static void Call(string[] words)
         {
             Need(words, 2);
             string target = words[1];

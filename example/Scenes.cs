@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Com.LuisPedroFonseca.ProCamera2D;
 using PeldeLix.Module.ShopLocal;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.Purchasing;

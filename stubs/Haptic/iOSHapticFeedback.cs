@@ -1,5 +1,5 @@
-// Stand-in for the iOS haptic feedback plugin (iOSHapticFeedback): records and prints each
-// feedback asked for; there is no device to vibrate.
+// Stand-in for the iOS haptic feedback plugin (iOSHapticFeedback): prints each feedback
+// asked for; there is no device to vibrate.
 using System;
 using UnityEngine;
 
@@ -36,12 +36,8 @@ public class iOSHapticFeedback : MonoBehaviour
         }
     }
 
-    /// <summary>Not plugin API: the last feedback triggered, None before any.</summary>
-    public iOSFeedbackType LastTriggered { get; private set; } = iOSFeedbackType.None;
-
     public void Trigger(iOSFeedbackType feedbackType)
     {
-        LastTriggered = feedbackType;
         Console.Error.WriteLine("[iOSHapticFeedback] " + feedbackType);
     }
 }

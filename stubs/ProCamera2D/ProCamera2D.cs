@@ -25,13 +25,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
         public CameraTarget AddCameraTarget(Transform targetTransform, float targetInfluenceH = 1, float targetInfluenceV = 1, float duration = 0, Vector2 targetOffset = default(Vector2))
         {
-            var target = new CameraTarget
-            {
-                TargetTransform = targetTransform,
-                TargetInfluenceH = targetInfluenceH,
-                TargetInfluenceV = targetInfluenceV,
-                TargetOffset = targetOffset
-            };
+            var target = new CameraTarget { TargetTransform = targetTransform };
             CameraTargets.Add(target);
             return target;
         }
@@ -48,12 +42,9 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         }
     }
 
-    /// <summary>One target the camera follows, with its weights on each axis.</summary>
+    /// <summary>One target the camera follows.</summary>
     public class CameraTarget
     {
         public Transform TargetTransform;
-        public float TargetInfluenceH = 1;
-        public float TargetInfluenceV = 1;
-        public Vector2 TargetOffset;
     }
 }

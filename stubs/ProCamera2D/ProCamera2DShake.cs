@@ -1,5 +1,5 @@
 // Stand-in for ProCamera2D's shake extension (Com.LuisPedroFonseca.ProCamera2D.ProCamera2DShake):
-// records and prints each shake preset asked for; the camera does not move.
+// prints each shake preset asked for; the camera does not move.
 using System;
 using UnityEngine;
 
@@ -14,9 +14,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             get { return instance; }
         }
 
-        /// <summary>Not ProCamera2D API: the preset index of the last shake, -1 before any.</summary>
-        public int LastPresetIndex { get; private set; } = -1;
-
         private void Awake()
         {
             instance = this;
@@ -24,7 +21,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
         public void ShakeUsingPreset(int presetIndex)
         {
-            LastPresetIndex = presetIndex;
             Console.Error.WriteLine("[ProCamera2DShake] shake preset " + presetIndex);
         }
     }

@@ -7,11 +7,7 @@ using System.Collections.Generic;
 
 namespace RSG
 {
-    public interface IPromise
-    {
-        IPromise Then(Action onResolved);
-        IPromise Catch(Action<Exception> onRejected);
-    }
+    public interface IPromise { }
 
     public interface IPromise<PromisedT>
     {
@@ -59,18 +55,16 @@ namespace RSG
                 handler();
         }
 
-        /// <summary>Runs onResolved, or passes the rejection on, then settles next the same way.</summary>
-        protected void Chain(Promise next, Action onResolved, Action<Exception> onRejected)
+        /// <summary>Runs onRejected on a rejection, or passes it on, then settles next the same way.</summary>
+        protected void Chain(Promise next, Action<Exception> onRejected)
         {
             OnSettled(() =>
             {
                 try
                 {
-                    if (state == State.Resolved)
-                        onResolved?.Invoke();
-                    else if (onRejected != null)
+                    if (state == State.Rejected && onRejected != null)
                         onRejected(error);
-                    else
+                    else if (state == State.Rejected)
                     {
                         next.Reject(error);
                         return;
@@ -88,7 +82,7 @@ namespace RSG
         public IPromise Catch(Action<Exception> onRejected)
         {
             var next = new Promise();
-            Chain(next, null, onRejected);
+            Chain(next, onRejected);
             return next;
         }
     }
@@ -99,13 +93,6 @@ namespace RSG
         {
             Settle(State.Resolved);
             RunWaiting();
-        }
-
-        public IPromise Then(Action onResolved)
-        {
-            var next = new Promise();
-            Chain(next, onResolved, null);
-            return next;
         }
     }
 

@@ -2,7 +2,6 @@
 // view that tracks its current page over ChildObjects. Nothing scrolls or draws; the page changes at
 // once.
 using System;
-using UnityEngine;
 
 namespace UnityEngine.UI.Extensions
 {

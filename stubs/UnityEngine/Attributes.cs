@@ -14,45 +14,23 @@ namespace UnityEngine
 
     public class HeaderAttribute : PropertyAttribute
     {
-        public readonly string header;
-
-        public HeaderAttribute(string header)
-        {
-            this.header = header;
-        }
+        public HeaderAttribute(string header) { }
     }
 
     public class TooltipAttribute : PropertyAttribute
     {
-        public readonly string tooltip;
-
-        public TooltipAttribute(string tooltip)
-        {
-            this.tooltip = tooltip;
-        }
+        public TooltipAttribute(string tooltip) { }
     }
 
     public class RangeAttribute : PropertyAttribute
     {
-        public readonly float min;
-        public readonly float max;
-
-        public RangeAttribute(float min, float max)
-        {
-            this.min = min;
-            this.max = max;
-        }
+        public RangeAttribute(float min, float max) { }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0;
-
-        public RequireComponent(Type requiredComponent)
-        {
-            m_Type0 = requiredComponent;
-        }
+        public RequireComponent(Type requiredComponent) { }
     }
 
     public sealed class CreateAssetMenuAttribute : Attribute

@@ -65,9 +65,8 @@ namespace UnityEngine.Audio
 
         public AudioMixerUpdateMode updateMode { get; set; }
 
-        // Not Unity API: the snapshot last transitioned to, and the transition's duration.
+        // Not Unity API: the snapshot last transitioned to.
         public AudioMixerSnapshot currentSnapshot { get; internal set; }
-        public float lastTransitionTime { get; internal set; }
     }
 
     public class AudioMixerGroup : Object
@@ -94,7 +93,6 @@ namespace UnityEngine.Audio
         public void TransitionTo(float timeToReach)
         {
             audioMixer.currentSnapshot = this;
-            audioMixer.lastTransitionTime = timeToReach;
         }
     }
 }

@@ -12,11 +12,9 @@ namespace UnityEngine
 
         public GameObject gameObject => owner;
         public Transform transform => owner.transform;
-        public string tag { get => owner.tag; set => owner.tag = value; }
 
         public bool CompareTag(string tag) => owner.tag == tag;
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
         public Component[] GetComponents(Type type) => owner.GetComponents(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
@@ -47,8 +45,6 @@ namespace UnityEngine
         internal bool onEnableCalled;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(routine);
 
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }

@@ -381,11 +381,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutine(Coroutine co)
-        {
-            if (co != null) co.done = true;
-        }
-
         internal static void StopCoroutines(MonoBehaviour b)
         {
             foreach (Coroutine co in coroutines)

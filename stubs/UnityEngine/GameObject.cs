@@ -31,7 +31,6 @@ namespace UnityEngine
                 if (type != typeof(Transform) && type != typeof(RectTransform)) AddComponent(type);
         }
 
-        public GameObject gameObject => this;
         public Transform transform => (Transform)components[0];
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -74,13 +73,6 @@ namespace UnityEngine
             foreach (Component c in components)
                 if (c is T t && !c.destroyed) return t;
             return default(T);
-        }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-                if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            return null;
         }
 
         public T[] GetComponents<T>()

@@ -11,8 +11,6 @@ namespace UnityEngine
 
         public static int Min(int a, int b) => Math.Min(a, b);
         public static int Max(int a, int b) => Math.Max(a, b);
-        public static float Min(float a, float b) => Math.Min(a, b);
-        public static float Max(float a, float b) => Math.Max(a, b);
         public static float Abs(float f) => Math.Abs(f);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
@@ -64,16 +62,12 @@ namespace UnityEngine
 
     public struct Bounds
     {
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; }
     }
 
     public struct LayerMask
     {
         public int value { get; set; }
-
-        public static implicit operator int(LayerMask mask) => mask.value;
-        public static implicit operator LayerMask(int value) => new LayerMask { value = value };
 
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "4 COLLISION" };
 

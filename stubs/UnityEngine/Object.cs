@@ -43,13 +43,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object x, Object y) => !(x == y);
 
-        public static implicit operator bool(Object o) => o != null;
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Cloner.Instantiate(original, null, false, default, default);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return Cloner.Instantiate(original, null, true, position, rotation);

@@ -38,7 +38,7 @@ namespace UnityEngine
             get
             {
                 Vector3 s = transform.lossyScale;
-                return new Bounds { center = transform.position, size = new Vector3(System.Math.Abs(s.x), System.Math.Abs(s.y), System.Math.Abs(s.z)) };
+                return new Bounds { size = new Vector3(System.Math.Abs(s.x), System.Math.Abs(s.y), System.Math.Abs(s.z)) };
             }
         }
     }
@@ -67,8 +67,6 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-
         public Material(string name)
         {
             this.name = name;
@@ -77,12 +75,9 @@ namespace UnityEngine
         public Material(Material source)
         {
             name = source.name;
-            floats = new Dictionary<string, float>(source.floats);
         }
 
-        public void SetFloat(string name, float value) => floats[name] = value;
-
-        public float GetFloat(string name) => floats.TryGetValue(name, out float value) ? value : 0f;
+        public void SetFloat(string name, float value) { }
     }
 
     public class Camera : Behaviour
@@ -105,23 +100,15 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly HashSet<string> triggers = new HashSet<string>();
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
-        public void SetTrigger(string name)
-        {
-            triggers.Add(name);
-            lastTrigger = name;
-        }
+        public void SetTrigger(string name) => lastTrigger = name;
 
-        public void ResetTrigger(string name) => triggers.Remove(name);
+        public void ResetTrigger(string name) { }
 
         public void SetBool(string name, bool value) => bools[name] = value;
 
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
-
-        // Not Unity API: the triggers set and not reset, the last trigger set, and the bools (for `show`).
-        public IEnumerable<string> setTriggers => triggers;
+        // Not Unity API: the last trigger set and the bools (for `show`).
         public string lastTrigger { get; private set; }
         public IReadOnlyDictionary<string, bool> boolParameters => bools;
     }
@@ -172,7 +159,6 @@ namespace UnityEngine
         public MainModule main => new MainModule(this);
 
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
         public void Clear() { }
     }
 

@@ -4,14 +4,12 @@
 // mode (no messages until it returns, then Awake/OnEnable for every active object).
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager
@@ -24,15 +22,13 @@ namespace UnityEngine.SceneManagement
         }
 
         static readonly List<Entry> scenes = new List<Entry>();
-        static Scene active = new Scene { name = "", buildIndex = -1 };
+        static Scene active = new Scene { name = "" };
         static Entry pending;
         static AsyncOperation pendingOperation;
 
         public static Scene GetActiveScene() => active;
 
         public static void LoadScene(int sceneBuildIndex) => Request(scenes.Find(s => s.buildIndex == sceneBuildIndex), sceneBuildIndex.ToString(), null);
-
-        public static void LoadScene(string sceneName) => Request(scenes.Find(s => s.name == sceneName), sceneName, null);
 
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
@@ -83,7 +79,7 @@ namespace UnityEngine.SceneManagement
         static void Load(Entry entry)
         {
             Engine.DestroyRoots(false);
-            active = new Scene { name = entry.name, buildIndex = entry.buildIndex };
+            active = new Scene { name = entry.name };
             Engine.Suspend();
             try
             {
@@ -98,7 +94,7 @@ namespace UnityEngine.SceneManagement
         internal static void Reset()
         {
             scenes.Clear();
-            active = new Scene { name = "", buildIndex = -1 };
+            active = new Scene { name = "" };
             pending = null;
             pendingOperation = null;
         }

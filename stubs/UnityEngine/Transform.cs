@@ -15,7 +15,6 @@ namespace UnityEngine
         readonly List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
-        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
 
         public Vector3 position
@@ -67,8 +66,6 @@ namespace UnityEngine
             set => SetParent(value, true);
         }
 
-        public void SetParent(Transform parent) => SetParent(parent, true);
-
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             for (Transform t = parent; t != null; t = t.parentTransform)
@@ -92,8 +89,6 @@ namespace UnityEngine
         internal void RemoveChild(Transform child) => children.Remove(child);
 
         public int childCount => children.Count;
-
-        public Transform GetChild(int index) => children[index];
 
         // A child by name, or a path "A/B" below this transform; inactive children are found too.
         public Transform Find(string n)

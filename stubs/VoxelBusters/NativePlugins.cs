@@ -85,14 +85,7 @@ namespace VoxelBusters.NativePlugins
 
     public class Achievement
     {
-        public string Identifier { get; }
-        public double PercentageCompleted { get; }
-
-        internal Achievement(string identifier, double percentageCompleted)
-        {
-            Identifier = identifier;
-            PercentageCompleted = percentageCompleted;
-        }
+        internal Achievement() { }
     }
 
     public class GameServices
@@ -123,7 +116,7 @@ namespace VoxelBusters.NativePlugins
 
         public void LoadAchievements(Action<Achievement[], string> _onCompletion)
         {
-            _onCompletion?.Invoke(progress.Select(p => new Achievement(p.Key, p.Value)).ToArray(), null);
+            _onCompletion?.Invoke(progress.Select(p => new Achievement()).ToArray(), null);
         }
 
         public Leaderboard CreateLeaderboardWithID(string _leaderboardID)
