@@ -94,8 +94,7 @@ public class CopterController : MonoBehaviour
     {
         if (coll.gameObject.tag == "EndLevel")
         {
-            GetComponent<CopterLifeController>().win(true);
-            SceneManager.LoadScene(0);
+            GetComponent<CopterLifeController>().win(false);
         }
         else if (coll.gameObject.tag == "WindZone")
         {

@@ -75,7 +75,7 @@ public class CopterLifeController : MonoBehaviour
     /// <summary>
     /// Ends the level (status EndGame) or the arena round (status EndRound) as won, then loads the
     /// menu, whose end screens read the status. menuAlreadyLoading is true when the caller loads
-    /// the menu itself, as the EndLevel zone does. Only the first call after a death-free run counts.
+    /// the menu itself. Only the first call after a death-free run counts.
     /// </summary>
     public void win(bool menuAlreadyLoading)
     {

@@ -403,7 +403,8 @@ public class EndGameUI : MonoBehaviour
             else
             {
                 watchedRewarded = true;
-                EnableButtons(b: true, x2: false);
+                // Locked, as after the first count, until the reward's count ends.
+                EnableButtons(b: false, x2: false);
                 // Destroying the button limits the doubling to once per showing.
                 Destroy(x2Diamonds.gameObject);
                 // Analytics

@@ -221,8 +221,9 @@ public class EndRoundArenaUI : MonoBehaviour
     private void earnExp(bool isReward = false)
     {
         // Round XP counts only on a won round; collectibles always count.
-        PlayerXPManager.Instance.earnExp(arenaState.collectedCollectibles + (arenaState.wonRound ? arenaState.roundXP : 0));
-        GameManager.Instance.analyticsManager.EarnExp(arenaState.totalScore, isReward);
+        var exp = arenaState.collectedCollectibles + (arenaState.wonRound ? arenaState.roundXP : 0);
+        PlayerXPManager.Instance.earnExp(exp);
+        GameManager.Instance.analyticsManager.EarnExp(exp, isReward);
     }
 
     private void animateExp()

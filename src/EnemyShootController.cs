@@ -41,11 +41,15 @@ public class EnemyShootController : MonoBehaviour, IShooter
         return null;
     }
 
-    public void Start()
+    void Awake()
     {
         rb = GetComponent<Rigidbody2D>();
         sr = GetComponent<SpriteRenderer>();
         animController = GetComponent<UFOAnimationController>();
+    }
+
+    public void Start()
+    {
         // Missing fire type or spawn point destroys the enemy, since every shot depends on both.
         if (fire == null || weaponSpawnPosition == null)
         {

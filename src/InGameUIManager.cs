@@ -206,11 +206,12 @@ public class InGameUIManager : MonoBehaviour
         pauseFXButtonImg.sprite = SoundManager.Instance.fxOn ? FXOnSprite : FXOffSprite;
         pauseAnimator.SetTrigger("Pause");
         
-        // Eases the time scale from its current value to 0 over one second; replay becomes
-        // clickable only when it reaches 0.
+        // Eases the time scale from its current value to 0 over one second, while this level is
+        // still loaded; replay becomes clickable only when it reaches 0.
         Time.timeScale.CountTo(0f, 1f, (value) =>
         {
-            Extensions.SetTimeScale(value);
+            if (this != null)
+                Extensions.SetTimeScale(value);
         }, () =>
         {
             replayButton.interactable = true;

@@ -97,7 +97,7 @@ public class SplashManager : MonoBehaviour
 
         var c = Color.white;
         // Fades the background alpha from 1 to 0 over one second, then destroys the splash.
-        Extensions.CountTo(1, 0, 1, val =>
+        Extensions.CountTo(1f, 0f, 1, val =>
         {
             c.a = val;
             bg.color = c;
