@@ -54,8 +54,8 @@ namespace Example
         /// <summary>
         /// Static state of the game and its framework that outlives the destroyed objects of a
         /// previous Start (it would outlive nothing in a new process): DataCache's caches, the
-        /// achievements read, the notification subscribers, the ads and analytics centres, the
-        /// store, pending cache writes, the joystick.
+        /// achievements read, the notification subscribers, the ads and analytics centres and the ads
+        /// SDK's events, the store, pending cache writes, the joystick.
         /// </summary>
         static void ForgetStatics()
         {
@@ -72,6 +72,9 @@ namespace Example
             Make.Set(typeof(IAPManager), "m_StoreExtensionProvider", null);
             Make.Set(typeof(MainThreadExecutor), "fixedUpdateActions", new List<Action>());
             Make.Set(typeof(MainThreadExecutor), "updateActions", new List<Action>());
+            // The ads SDK's event subscriptions (each start's ads provider adds its own).
+            foreach (FieldInfo field in typeof(IronSourceEvents).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
+                field.SetValue(null, null);
             // The joystick's axes and pressed buttons (a press is kept by frame number, which
             // restarts at 0).
             foreach (string field in new[] { "axes", "downFrames" })
@@ -92,10 +95,12 @@ namespace Example
                     case "call": Call(words); break;
                     case "stick":
                         Need(words, 3);
+                        OnScreen(InGameUI()?.joystick, "the joystick");
                         CnInputManager.SetAxis("Horizontal", Number(words[1]));
                         CnInputManager.SetAxis("Vertical", Number(words[2]));
                         break;
                     case "fire":
+                        OnScreen(InGameUI()?.fireButton, "the fire button");
                         CnInputManager.PressButton("FireCopter");
                         EngineHost.Step(1, FrameTime);
                         break;
@@ -134,6 +139,14 @@ namespace Example
             if (words.Length < count) throw new ArgumentException("'" + words[0] + "' needs " + (count - 1) + " argument(s)");
         }
 
+        static InGameUIManager InGameUI() => UnityEngine.Object.FindObjectOfType<InGameUIManager>();
+
+        /// <summary>An on-screen control can be used only while it is shown (hideButtons hides them).</summary>
+        static void OnScreen(GameObject control, string name)
+        {
+            if (control == null || !control.activeInHierarchy) throw new ArgumentException(name + " is not on screen");
+        }
+
         static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 
         // ---------------------------------------------------------------- objects
@@ -152,6 +165,12 @@ namespace Example
             foreach (Transform child in go.transform)
                 foreach (GameObject g in Tree(child.gameObject))
                     yield return g;
+        }
+
+        static IEnumerable<GameObject> SelfAndParents(GameObject go)
+        {
+            for (Transform t = go.transform; t != null; t = t.parent)
+                yield return t.gameObject;
         }
 
         /// <summary>The first object of that name, an active one if there is one.</summary>
@@ -195,17 +214,23 @@ namespace Example
             string typeName = target.Substring(slash + 1, dot - slash - 1), methodName = target.Substring(dot + 1);
             List<Type> types = ComponentTypes(typeName);
 
+            // The named object is the control pressed: the component is on it or on a parent.
             Component component = null;
-            var objects = slash < 0 ? AllObjects().Where(go => go.activeInHierarchy) : new[] { Find(target.Substring(0, slash)) };
+            GameObject named = slash < 0 ? null : Find(target.Substring(0, slash));
+            var objects = slash < 0 ? AllObjects().Where(go => go.activeInHierarchy) : SelfAndParents(named);
             foreach (GameObject go in objects)
             {
                 component = go.GetComponents<Component>().FirstOrDefault(c => types.Any(t => t.IsInstanceOfType(c)));
                 if (component != null) break;
             }
             if (component == null)
-                throw new ArgumentException("no " + (slash < 0 ? "active " : "") + typeName + (slash < 0 ? "" : " on " + target.Substring(0, slash)));
-            if (!component.gameObject.activeInHierarchy)
-                throw new ArgumentException(component.name + " is not active");
+                throw new ArgumentException("no " + (slash < 0 ? "active " : "") + typeName + (slash < 0 ? "" : " on " + named.name + " or its parents"));
+            GameObject pressed = named ?? component.gameObject;
+            if (!pressed.activeInHierarchy)
+                throw new ArgumentException(pressed.name + " is not active");
+            Button button = pressed.GetComponent<Button>();
+            if (button != null && !button.interactable)
+                throw new ArgumentException(pressed.name + " is not interactable");
 
             string[] args = words.Skip(2).ToArray();
             foreach (MethodInfo method in component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == methodName))

@@ -103,7 +103,7 @@ namespace UnityEngine.Purchasing
         public string localizedTitle { get; } = string.Empty;
         public string localizedDescription { get; } = string.Empty;
         public decimal localizedPrice { get; } = 0m;
-        public string localizedPriceString { get; } = string.Empty;
+        public string localizedPriceString { get; }
         public string isoCurrencyCode { get; } = string.Empty;
     }
 
