@@ -10,7 +10,8 @@ namespace Example
     /// levels and the arena level, the shop's copters, the fire types, the arena settings and the
     /// prefabs. Prefabs are built in EngineHost.BuildAssets, so they are assets, not scene objects.
     /// Live copies get Unity's names: "Copter(Clone)", "PlayerMissile(Clone)", "EnemyMissile(Clone)",
-    /// "UFO(Clone)", "BigUFO(Clone)", "ExplodedAlien(Clone)", "Diamond(Clone)", "Explosion(Clone)".
+    /// "Shrapnel(Clone)", "UFO(Clone)", "BigUFO(Clone)", "ExplodedAlien(Clone)", "Diamond(Clone)",
+    /// "Explosion(Clone)".
     /// </summary>
     public static class Assets
     {
@@ -19,9 +20,9 @@ namespace Example
         public static List<Level> Levels;   // Level1 (unlocked by default), Level2, Level3 (boss)
         public static Level ArenaLevel;
         public static List<ShopItem> Copters; // the shop's items, in shop order
-        public static FireType CopterFire, EnemyFire;
+        public static FireType CopterFire, EnemyFire, BigEnemyFire; // the default copter's, the UFO's, the big UFO's
         public static ArenaVars ArenaVars;
-        public static GameObject PlayerMissile, EnemyMissile, Enemy, BigEnemy, ExplodedAlien, Diamond, Explosion, SpawnFX;
+        public static GameObject PlayerMissile, EnemyMissile, Shrapnel, Enemy, BigEnemy, ExplodedAlien, Diamond, Explosion, SpawnFX;
 
         public static void Build()
         {
@@ -40,20 +41,54 @@ namespace Example
             ExplodedAlien = NewExplodedAlien();
             PlayerMissile = NewMissile("PlayerMissile", "PlayerBullet");
             EnemyMissile = NewMissile("EnemyMissile", "EnemyBullet");
+            // Shrapnel has its own missile: a pooled missile keeps the shrapnel it was once given,
+            // so shrapnel made of PlayerMissiles would burst again.
+            Shrapnel = NewMissile("Shrapnel", "PlayerBullet");
+            // Each copter has its own fire; with the enemies' they cover every FireBehaviour.
             CopterFire = NewFire("CopterFire", PlayerMissile, 0.3f, 20);
-            EnemyFire = NewFire("EnemyFire", EnemyMissile, 2, 8);
-            Enemy = NewEnemy("UFO");
-            BigEnemy = NewEnemy("BigUFO");
+            var stingers = NewFire("HornetFire", PlayerMissile, 1, 4, FireBehaviour.Stinger, f =>
+            {
+                f.BurstMode = true; // three stingers, 0.25 s apart
+                f.stingerImpulseAngle = 180; // dropped, then fired forward
+                f.stingerMoveDelay = 0.3f;
+                f.maxVelocity = 20;
+                f.acceleration = 60;
+            });
+            var rocket = NewFire("RaptorFire", PlayerMissile, 0.5f, 0, FireBehaviour.Rocket, f =>
+            {
+                f.maxVelocity = 25;
+                f.acceleration = 40;
+            });
+            var shotgun = NewFire("FalconFire", PlayerMissile, 0.8f, 15, FireBehaviour.Shotgun); // 5 shots within 30 degrees
+            var shrapnel = NewFire("ShrapnelFire", Shrapnel, 0, 10, FireBehaviour.Range, f =>
+            {
+                f.nbOfBulletsForShotgun = 6; // a ring, 60 degrees apart
+                f.angleOpening = 150;
+                f.lifeTime = 0.5f;
+            });
+            var grenade = NewFire("CondorFire", PlayerMissile, 1, 8, FireBehaviour.Grenade, f =>
+            {
+                f.direction = Direction.FixedAngle; // thrown 45 degrees up, bursts after 1 s or on a hit
+                f.lifeTime = 1;
+                f.explosion = ExplosionType.Shrapnel;
+                f.shrapnelFireType = shrapnel;
+            });
+            var range = NewFire("TitanFire", PlayerMissile, 0.6f, 20, FireBehaviour.Range); // 5 shots fanned over 60 degrees
+            EnemyFire = NewFire("EnemyFire", EnemyMissile, 2, 4, FireBehaviour.Bomb);
+            // Homing needs a target, which only enemies have (the copter).
+            BigEnemyFire = NewFire("BigEnemyFire", EnemyMissile, 3, 0, FireBehaviour.Homing);
+            Enemy = NewEnemy("UFO", EnemyFire);
+            BigEnemy = NewEnemy("BigUFO", BigEnemyFire);
 
             Copters = new List<ShopItem>
             {
-                NewCopter("Scout", UnlockType.None, c => c.defaultItem = true),
-                NewCopter("Hornet", UnlockType.Achievement, c => c.achievement = LevelGift(2)),
-                NewCopter("Raptor", UnlockType.Achievement, c => c.achievement = LevelGift(3)),
-                NewCopter("Falcon", UnlockType.Rewarded, c => c.rewardedCount = 3),
-                NewCopter("Condor", UnlockType.URL, c => c.URL = "https://example.com/condor"),
-                NewCopter("TitanPack", UnlockType.PremiumPack, c => c.premiumBundleId = PremiumBundle),
-                NewCopter("Titan", UnlockType.Premium, c => c.premiumBundleId = PremiumBundle),
+                NewCopter("Scout", CopterFire, UnlockType.None, c => c.defaultItem = true),
+                NewCopter("Hornet", stingers, UnlockType.Achievement, c => c.achievement = LevelGift(2)),
+                NewCopter("Raptor", rocket, UnlockType.Achievement, c => c.achievement = LevelGift(3)),
+                NewCopter("Falcon", shotgun, UnlockType.Rewarded, c => c.rewardedCount = 3),
+                NewCopter("Condor", grenade, UnlockType.URL, c => c.URL = "https://example.com/condor"),
+                NewCopter("TitanPack", CopterFire, UnlockType.PremiumPack, c => c.premiumBundleId = PremiumBundle),
+                NewCopter("Titan", range, UnlockType.Premium, c => c.premiumBundleId = PremiumBundle),
             };
 
             ArenaVars = ScriptableObject.CreateInstance<ArenaVars>();
@@ -98,14 +133,14 @@ namespace Example
             return a;
         }
 
-        static ShopItem NewCopter(string name, UnlockType unlockType, System.Action<ShopCopter> setup)
+        static ShopItem NewCopter(string name, FireType fire, UnlockType unlockType, System.Action<ShopCopter> setup)
         {
             var copter = ScriptableObject.CreateInstance<ShopCopter>();
             copter.name = name; // the shop's own name field, the key of every save
             ((Object)copter).name = name;
             copter.unlockType = unlockType;
             copter.itemImages = new List<Sprite> { Sprite(name), Sprite(name + "-weapon") };
-            copter.prefab = NewCopterPrefab(name);
+            copter.prefab = NewCopterPrefab(name, fire);
             setup(copter);
             return copter;
         }
@@ -114,7 +149,7 @@ namespace Example
         /// Every copter's prefab is named "Copter", so the one in a level is always "Copter(Clone)";
         /// its sprite tells which copter it is.
         /// </summary>
-        static GameObject NewCopterPrefab(string copter)
+        static GameObject NewCopterPrefab(string copter, FireType fire)
         {
             var root = Obj("Copter", null, "Player");
             var rb = Body(root);
@@ -134,7 +169,7 @@ namespace Example
             controller.maxSpeed = 8;
             var shoot = root.AddComponent<ShootController>();
             shoot.weaponSpawnPosition = weapon.transform;
-            shoot.fire = CopterFire;
+            shoot.fire = fire;
             root.AddComponent<CopterLifeController>();
             return root;
         }
@@ -149,23 +184,29 @@ namespace Example
             return go;
         }
 
-        static FireType NewFire(string name, GameObject missile, float cooldown, float velocity)
+        /// <summary>A fire type; setup sets what its behaviour reads beyond the velocity.</summary>
+        static FireType NewFire(string name, GameObject missile, float cooldown, float velocity,
+            FireBehaviour behaviour = FireBehaviour.Straight, System.Action<FireType> setup = null)
         {
             var fire = ScriptableObject.CreateInstance<FireType>();
             fire.name = name;
             fire.weaponPrefab = missile.GetComponent<MissileController>();
             fire.cooldown = cooldown;
             fire.velocity = velocity;
-            fire.behaviour = FireBehaviour.Straight;
+            fire.behaviour = behaviour;
+            // A pooled missile keeps its last velocity, so the pushed ones start from the shooter's
+            // (the movers of Straight, Shotgun and Range set theirs anyway).
+            fire.applyShooterVelocity = behaviour != FireBehaviour.Straight;
             fire.direction = Direction.Straight;
             // Missiles are taken back after 5 s (nothing reports leaving the screen here).
             fire.destroyAfterDelay = true;
             fire.lifeTime = 5;
+            setup?.Invoke(fire);
             return fire;
         }
 
         /// <summary>An enemy that flies its path and shoots; hit, it falls and explodes into an alien.</summary>
-        static GameObject NewEnemy(string name)
+        static GameObject NewEnemy(string name, FireType fire)
         {
             var go = Obj(name, null, "Enemy");
             var rb = Body(go);
@@ -177,7 +218,7 @@ namespace Example
             mover.pathsPositions = new List<Transform>();
             var shoot = go.AddComponent<EnemyShootController>();
             shoot.weaponSpawnPosition = weapon.transform;
-            shoot.fire = EnemyFire;
+            shoot.fire = fire;
             var ufo = go.AddComponent<UFOAnimationController>();
             ufo.animator = animator;
             ufo.mover = mover;
