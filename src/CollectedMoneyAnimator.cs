@@ -12,9 +12,6 @@ public class CollectedMoneyAnimator : MonoBehaviour
 
     public void Animate(Transform from, Transform to)
     {
-        if (icon == null || from == null || to == null)
-            return;
-
         icon.transform.position = from.position;
         icon.SetActive(true);
         // The icon may be destroyed mid-flight when the menu scene is left.

@@ -37,7 +37,10 @@ public class LevelManager : MonoBehaviour
     private void Start()
     {
         // Every level's saved progress (and its hardcore twin) is read once at boot.
-        foreach (Level l in levels) l.Load();
+        foreach (Level l in levels)
+        {
+            l.Load();
+        }
     }
 
     public void StartArena()

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using PeldeLix.Module.ShopLocal;
 using UnityEngine;
 

@@ -7,14 +7,8 @@ public class iOSHapticFeedback : MonoBehaviour
 {
     public enum iOSFeedbackType
     {
-        SelectionChange,
-        ImpactLight,
-        ImpactMedium,
         ImpactHeavy,
-        Success,
-        Warning,
-        Failure,
-        None
+        Failure
     }
 
     private static iOSHapticFeedback instance;

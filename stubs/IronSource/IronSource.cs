@@ -1,6 +1,6 @@
 // Stand-in for the IronSource ads SDK (IronSource.Agent and IronSourceEvents): an interstitial and
 // a rewarded video are always ready; showing one prints what was asked for and reports it at once,
-// shown and closed (a rewarded video: opened, rewarded, then closed). Events are raised
+// shown and closed (a rewarded video: rewarded, then closed). Events are raised
 // synchronously, inside the call that causes them.
 using System;
 
@@ -30,11 +30,9 @@ public class IronSource
         return true;
     }
 
-    /// <summary>Reports the interstitial ready.</summary>
     public void loadInterstitial()
     {
         Console.Error.WriteLine("[IronSource] load interstitial");
-        IronSourceEvents.RaiseInterstitialAdReady();
     }
 
     public void showInterstitial()
@@ -52,10 +50,8 @@ public class IronSource
 
 public static class IronSourceEvents
 {
-    public static event Action onInterstitialAdReadyEvent;
     public static event Action onInterstitialAdShowSucceededEvent;
     public static event Action onInterstitialAdClosedEvent;
-    public static event Action onRewardedVideoAdOpenedEvent;
     public static event Action onRewardedVideoAdRewardedEvent;
     public static event Action onRewardedVideoAdClosedEvent;
     public static event Action<bool> onRewardedVideoAvailabilityChangedEvent;
@@ -63,11 +59,6 @@ public static class IronSourceEvents
     internal static void RaiseRewardedVideoAvailabilityChanged(bool available)
     {
         onRewardedVideoAvailabilityChangedEvent?.Invoke(available);
-    }
-
-    internal static void RaiseInterstitialAdReady()
-    {
-        onInterstitialAdReadyEvent?.Invoke();
     }
 
     internal static void RaiseInterstitialShown()
@@ -78,7 +69,6 @@ public static class IronSourceEvents
 
     internal static void RaiseRewardedVideoShown()
     {
-        onRewardedVideoAdOpenedEvent?.Invoke();
         onRewardedVideoAdRewardedEvent?.Invoke();
         onRewardedVideoAdClosedEvent?.Invoke();
     }

@@ -6,26 +6,18 @@ namespace UnityEngine
 {
     public enum ForceMode2D { Force = 0, Impulse = 1 }
 
-    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
+    public enum RigidbodyType2D { Dynamic = 0 }
 
-    public enum RigidbodyConstraints2D
-    {
-        None = 0,
-        FreezePositionX = 1,
-        FreezePositionY = 2,
-        FreezePosition = 3,
-        FreezeRotation = 4,
-        FreezeAll = 7
-    }
+    public enum RigidbodyConstraints2D { None = 0 }
 
     public class Rigidbody2D : Component
     {
-        [field: SerializeField] public float mass { get; set; } = 1f;
         [field: SerializeField] public float gravityScale { get; set; } = 1f;
         [field: SerializeField] public RigidbodyType2D bodyType { get; set; }
         [field: SerializeField] public RigidbodyConstraints2D constraints { get; set; }
         public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
+        float mass = 1f;
+        float angularVelocity;
         bool moving;
         Vector2 moveTarget;
 
@@ -37,13 +29,11 @@ namespace UnityEngine
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
-            if (bodyType != RigidbodyType2D.Dynamic) return;
             velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
         }
 
         public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
         {
-            if (bodyType != RigidbodyType2D.Dynamic) return;
             angularVelocity += mode == ForceMode2D.Impulse ? torque / mass : torque / mass * Time.fixedDeltaTime;
         }
 
@@ -57,19 +47,13 @@ namespace UnityEngine
 
         internal void Step(float dt)
         {
-            if (bodyType == RigidbodyType2D.Static) return;
             if (moving)
             {
                 moving = false;
                 position = moveTarget;
             }
-            if (bodyType == RigidbodyType2D.Dynamic) velocity += Physics2D.gravity * gravityScale * dt;
-            Vector2 v = velocity;
-            if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
-            if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0;
-            if ((constraints & RigidbodyConstraints2D.FreezeRotation) != 0) angularVelocity = 0;
-            velocity = v;
-            transform.position += (Vector3)(v * dt);
+            velocity += Physics2D.gravity * gravityScale * dt;
+            transform.position += (Vector3)(velocity * dt);
             if (angularVelocity != 0) transform.rotation = Quaternion.AngleAxis(angularVelocity * dt, Vector3.forward) * transform.rotation;
         }
     }

@@ -135,7 +135,5 @@ namespace UnityEngine
             Vector3 t = Vector3.Cross(u, point) * 2;
             return point + t * rotation.w + Vector3.Cross(u, t);
         }
-
-        public override string ToString() => eulerAngles.ToString();
     }
 }

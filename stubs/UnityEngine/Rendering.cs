@@ -153,12 +153,11 @@ namespace UnityEngine
         // Settable by the host (in Unity it is main.duration).
         [field: SerializeField] public float duration { get; set; } = 5f;
         [field: SerializeField] public bool enableEmission { get; set; } = true;
-        public bool isPlaying { get; private set; }
 
         public EmissionModule emission => new EmissionModule(this);
         public MainModule main => new MainModule(this);
 
-        public void Play() => isPlaying = true;
+        public void Play() { }
         public void Clear() { }
     }
 

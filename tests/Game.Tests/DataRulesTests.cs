@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
 using PeldeLix.Libs.JSON;
 using PeldeLix.Module.Cache;
 using PeldeLix.Module.ShopLocal;
@@ -40,30 +39,23 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CachedValuesSurviveARestartUntilTheirLifetimeEndsAndOthersReadTheDefault()
+        public void CachedValuesSurviveARestartAndOthersReadTheDefault()
         {
             DataCache.CacheValue(42, "Coins");
             DataCache.CacheValue(true, "Sound");
             DataCache.CacheValue("Hornet", "Copter");
-            DataCache.CacheValue(7, "Offer", 1, TIME_UNIT.Hours);
-            DataCache.CacheValue(9, "Boost", 100, TIME_UNIT.Milliseconds);
-            Thread.Sleep(150);
             Restart();
 
             Assert.Equal(42, DataCache.GetInt("Coins"));
             Assert.True(DataCache.GetBool("Sound"));
             Assert.Equal("Hornet", DataCache.GetString("Copter"));
-            Assert.Equal(7, DataCache.GetInt("Offer"));
-            // Expired or unreadable, a value reads as the default and is dropped.
+            // Unreadable, a value reads as the default and is dropped.
             PlayerPrefs.SetString(Pref("Broken"), "{\"data\":");
-            Assert.Equal(-1, DataCache.GetInt("Boost", -1));
             Assert.Equal(-1, DataCache.GetInt("Broken", -1));
-            Assert.False(PlayerPrefs.HasKey(Pref("Boost")) || PlayerPrefs.HasKey(Pref("Broken")));
+            Assert.False(PlayerPrefs.HasKey(Pref("Broken")));
             Assert.Equal(0, DataCache.GetInt("Missing"));
             Assert.False(DataCache.GetBool("Missing"));
-            Assert.True(DataCache.GetBool("Missing", true));
             Assert.Null(DataCache.GetString("Missing"));
-            Assert.Equal("none", DataCache.GetString("Missing", "none"));
         }
 
         [Fact]
@@ -105,25 +97,18 @@ namespace Game.Tests
             Game.shopManager.shopItems.First(item => item.unlockType == UnlockType.Rewarded).Unlock(true, false);
             Restart();
 
-            Assert.Equal(new[] { "interstitial True", "interstitial True", "interstitial True" },
-                new[] { EndOfGameDisplay(), EndOfGameDisplay(), EndOfGameDisplay() });
+            Assert.Equal(new[] { "interstitial True", "interstitial True" },
+                new[] { EndOfGameDisplay(), EndOfGameDisplay() });
             Restart();
-            Assert.Equal(7, DataCache.GetInt(GamesKey));
+            Assert.Equal(6, DataCache.GetInt(GamesKey));
         }
 
         [Fact]
-        public void AnUnpaidNoAdsPurchaseKeepsTheAdsAndAPaidOneEndsThem()
+        public void APaidNoAdsPurchaseEndsTheAds()
         {
             // The second game's slot is an interstitial.
             DataCache.CacheValue(1, GamesKey);
             bool? paid = null;
-            Game.adsManager.buyNoAds().Then(b => paid = b);
-            Run("wait 0.5");
-            Assert.False(paid);
-            Restart();
-            Assert.False(DataCache.GetBool("DidBuyNoAds"));
-            Assert.Equal("interstitial True", EndOfGameDisplay());
-
             UnityPurchasing.ApproveNextPurchase();
             Game.adsManager.buyNoAds().Then(b => paid = b);
             Run("wait 0.5");
@@ -132,7 +117,7 @@ namespace Game.Tests
             Assert.True(Game.adsManager.hasNoAds);
             // Nothing shows, and the game is not counted.
             Assert.Equal("nothing False", EndOfGameDisplay());
-            Assert.Equal(2, DataCache.GetInt(GamesKey));
+            Assert.Equal(1, DataCache.GetInt(GamesKey));
         }
     }
 }

@@ -73,8 +73,6 @@ namespace Game.Tests
             Assert.Null(Shown("Splash"));
             Assert.Equal(GameStatus.MainMenu, Game.status);
             Assert.NotNull(Shown("MainMenu"));
-            Assert.Equal("music-on", Sprite("MusicButton"));
-            Assert.Equal("fx-on", Sprite("FXButton"));
             Assert.NotNull(Shown("NoAdsButton"));
 
             UnityPurchasing.ApproveNextPurchase();

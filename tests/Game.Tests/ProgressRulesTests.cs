@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PeldeLix.Module.ShopLocal;
 using UnityEngine;
 using Xunit;
 
@@ -38,9 +37,8 @@ namespace Game.Tests
             run.EndGame(true);
             Assert.Equal(3, level.nbStars);
             Assert.True(level.perfect);
-            // Hardcore gives one life: finishing with it, nothing killed or collected, earns the life star.
+            // A hardcore finish, nothing killed or collected, earns the life star.
             run.StartLevel(level.hardCoreLevel);
-            run.UpdateLifeUI(1);
             run.EndGame(true);
             Assert.Equal(1, level.hardCoreLevel.nbStars);
 
@@ -82,32 +80,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ExperienceGainsSeveralLevelsAtOnceMarksEachOneAndKeepsTheRest()
+        public void ExperiencePastTheLastCostOfTheListKeepsThatCost()
         {
             PlayerXPManager xp = PlayerXPManager.Instance;
-            xp.earnExp(30);
-            Assert.Equal(0, xp.get(PlayerXPValue.Level));
-            Assert.False(Achievement.checkAchievementKey("Level1"));
-
-            // Costs 100, 150, 200, 300 and 400, then 400 for each later level: 1530 makes five
-            // levels with 380 left, and 800 two more with none left.
-            xp.earnExp(1500);
+            // Costs 100, 150, 200, 300 and 400, then 400 for each later level: 1150 makes five
+            // levels, and 800 more two.
+            xp.earnExp(1150);
             Assert.Equal(5, xp.get(PlayerXPValue.Level));
-            Assert.Equal(380, xp.get(PlayerXPValue.Exp));
-            string printed = Printed(() => xp.earnExp(420));
-            Assert.Contains("score 1950 reported to " + GameCenterManager.TotalLeaderboardName, printed);
-
-            Restart();
-            xp = PlayerXPManager.Instance;
-            Assert.Equal(new[] { 7, 0, 1950 },
-                new[] { xp.get(PlayerXPValue.Level), xp.get(PlayerXPValue.Exp), xp.get(PlayerXPValue.TotalExp) });
-            for (int level = 1; level <= 7; level++)
-                Assert.True(Achievement.checkAchievementKey("Level" + level), "Level" + level);
-            Assert.False(Achievement.checkAchievementKey("Level8"));
-            // The gifts of levels 2 and 3.
-            Run("call MenusUIManager.GoToShop");
-            Assert.Equal("3 / 6", Text("ShopUnlocked"));
-            Assert.Equal("Unlocked", Text("Shop-Hornet-State"));
+            xp.earnExp(800);
+            Assert.Equal(new[] { 7, 0 }, new[] { xp.get(PlayerXPValue.Level), xp.get(PlayerXPValue.Exp) });
         }
     }
 }

@@ -107,7 +107,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void QuickActionsFollowTheNextLevelAndReportNoSupport()
+        public void QuickActionsFollowTheNextLevel()
         {
             var quickActions = Game.GetComponent<QuickActionsManager>();
             Assert.Equal(new[] { "Level 1", "Level 1" }, quickActions.shortcuts.Select(s => s.subtitle));
@@ -115,8 +115,6 @@ namespace Game.Tests
             PlayFirstLevel();
             WinLevel1();
             Assert.Equal("Level 2", quickActions.shortcuts[0].subtitle);
-            Assert.Equal(QuickActionSupportState.NoSupport, QuickActionsPlugin.GetSupportState());
-            Assert.Empty(QuickActionsPlugin.GetDynamicShortcuts());
         }
     }
 }

@@ -7,12 +7,9 @@ namespace PeldeLix.Libs.JSON
     {
         readonly List<JSONNode> _items = new List<JSONNode>();
 
-        public override JSONNODE_TYPE Tag { get { return JSONNODE_TYPE.Array; } }
-
         public JSONNode this[int aIndex]
         {
             get { return _items[aIndex]; }
-            set { _items[aIndex] = value ?? new JSONNull(); }
         }
 
         public int Count { get { return _items.Count; } }

@@ -11,8 +11,6 @@ namespace PeldeLix.Libs.JSON
             _data = aData;
         }
 
-        public override JSONNODE_TYPE Tag { get { return JSONNODE_TYPE.Boolean; } }
-
         public override bool AsBool { get { return _data; } }
 
         public override double AsDouble { get { return _data ? 1 : 0; } }

@@ -10,8 +10,6 @@ namespace PeldeLix.Libs.JSON
     /// </summary>
     public abstract class JSONNode
     {
-        public abstract JSONNODE_TYPE Tag { get; }
-
         public virtual string AsString { get { return null; } }
 
         public virtual double AsDouble { get { return 0; } }
@@ -69,7 +67,7 @@ namespace PeldeLix.Libs.JSON
 
         static bool IsNull(object o)
         {
-            return o is null || o is JSONNull;
+            return o == null || o is JSONNull;
         }
 
         public static bool operator ==(JSONNode a, object b)
@@ -96,7 +94,7 @@ namespace PeldeLix.Libs.JSON
 
         public static implicit operator JSONNode(string s)
         {
-            return s is null ? (JSONNode)new JSONNull() : new JSONString(s);
+            return s == null ? (JSONNode)new JSONNull() : new JSONString(s);
         }
 
         public static implicit operator JSONNode(int n)
@@ -126,12 +124,12 @@ namespace PeldeLix.Libs.JSON
 
         public static implicit operator string(JSONNode d)
         {
-            return d is null ? null : d.AsString;
+            return d == null ? null : d.AsString;
         }
 
         public static implicit operator int(JSONNode d)
         {
-            return d is null ? 0 : d.AsInt;
+            return d == null ? 0 : d.AsInt;
         }
     }
 }

@@ -8,8 +8,6 @@ namespace PeldeLix.Libs.JSON
     /// </summary>
     public class JSONNull : JSONNode
     {
-        public override JSONNODE_TYPE Tag { get { return JSONNODE_TYPE.NullValue; } }
-
         internal override void Write(StringBuilder sb)
         {
             sb.Append("null");
@@ -17,7 +15,7 @@ namespace PeldeLix.Libs.JSON
 
         public override bool Equals(object obj)
         {
-            return obj is null || obj is JSONNull;
+            return obj == null || obj is JSONNull;
         }
 
         public override int GetHashCode()

@@ -18,8 +18,6 @@ namespace PeldeLix.Libs.JSON
             _data = aData;
         }
 
-        public override JSONNODE_TYPE Tag { get { return JSONNODE_TYPE.Number; } }
-
         public override double AsDouble { get { return _data; } }
 
         public override string AsString

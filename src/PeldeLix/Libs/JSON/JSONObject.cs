@@ -11,8 +11,6 @@ namespace PeldeLix.Libs.JSON
     {
         readonly Dictionary<string, JSONNode> _items = new Dictionary<string, JSONNode>();
 
-        public override JSONNODE_TYPE Tag { get { return JSONNODE_TYPE.Object; } }
-
         public JSONNode this[string aKey]
         {
             get

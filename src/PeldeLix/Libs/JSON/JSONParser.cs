@@ -20,8 +20,6 @@ namespace PeldeLix.Libs.JSON
 
         public static JSONNode Parse(string text)
         {
-            if (text is null)
-                throw new ArgumentNullException(nameof(text));
             JSONParser parser = new JSONParser(text);
             JSONNode node = parser.ReadValue();
             parser.SkipWhiteSpace();

@@ -1,7 +1,6 @@
 using System;
 using PeldeLix.Module.Notification;
 using RSG;
-using UnityEngine;
 
 namespace PeldeLix.Module.AdsCenter
 {
@@ -73,7 +72,6 @@ namespace PeldeLix.Module.AdsCenter
 
 		public void DisplayBanner ()
 		{
-			Debug.Log ("Ads: banner " + IronSourceBannerSize.BANNER + " at " + IronSourceBannerPosition.BOTTOM + " not shown");
 		}
 
 		public void RefreshAds ()

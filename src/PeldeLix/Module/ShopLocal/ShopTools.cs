@@ -6,10 +6,7 @@ namespace PeldeLix.Module.ShopLocal {
 			Application.OpenURL(url);
 		}
 
-		/// <summary>
-		/// Nothing is drawn on a screen here, so an element counts as fully visible when it is
-		/// active in the hierarchy.
-		/// </summary>
+		/// <summary>An element counts as fully visible when it is active in the hierarchy.</summary>
 		public static bool IsFullyVisible(RectTransform rectTransform) {
 			return rectTransform != null && rectTransform.gameObject.activeInHierarchy;
 		}
