@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using CnControls;
 
 public class CopterController : MonoBehaviour
