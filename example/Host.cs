@@ -24,7 +24,7 @@ namespace Example
     /// <summary>
     /// The engine's part of the game: builds the assets, registers the scenes, loads the menu and
     /// runs frames at 60 per second between the commands (one a line):
-    ///   call [Object/]Component.Method [args]   a UI button press or an animation clip event
+    ///   call [Object/]Component.Method [args]   a UI button press (then the rest of its frame) or a clip event
     ///   stick X Y                                the joystick's Horizontal/Vertical axes
     ///   fire                                     the fire button pressed for one frame
     ///   touch A B / untouch A B                  the physics contact between objects A and B begins / ends
@@ -238,6 +238,8 @@ namespace Example
                 object[] values = Arguments(method.GetParameters(), args);
                 if (values == null) continue;
                 method.Invoke(component, values);
+                // The rest of the frame the press came in runs (the screen it opens is drawn).
+                EngineHost.Step(1, FrameTime);
                 return;
             }
             throw new ArgumentException("no public " + typeName + "." + methodName + " taking " + args.Length + " argument(s) like those");

@@ -155,6 +155,9 @@ namespace Example
             menu.arenaUnlockAnimator = menu.arenaLockedButton.AddComponent<Animator>();
             menu.arenaUnlockAnimator.enabled = false; // ArenaState enables it to play the unlock
             menu.arenaUnlockedButton = Btn("ArenaUnlocked", page, false).gameObject;
+            var unlockClip = menu.arenaLockedButton.AddComponent<ArenaUnlockClip>();
+            unlockClip.animator = menu.arenaUnlockAnimator;
+            unlockClip.unlockedButton = menu.arenaUnlockedButton;
         }
 
         static void BuildShopPage(MenusUIManager menu, GameObject root)
@@ -175,6 +178,7 @@ namespace Example
             menu.ShopUnlockedText = Txt("ShopUnlocked", page);
             menu.shopXpUi = BuildXpUi("ShopXP", page);
             Btn("ShopRewarded", page);
+            Btn("ShopBack", page); // MenusUIManager.GoToMenu, for the shop and the arena's shop
         }
 
         static void BuildShopEntry(ShopItem item, GameObject page)
@@ -192,13 +196,16 @@ namespace Example
                 ui.PremiumPackPriceText = Txt(name + "-Price", image.gameObject);
         }
 
-        /// <summary>A paged scroll view with its arrows, wired to refresh them on each page change.</summary>
+        /// <summary>
+        /// A paged scroll view with its arrows under it (they press its PreviousScreen/NextScreen),
+        /// wired to refresh them on each page change.
+        /// </summary>
         static HorizontalScrollSnap BuildScroll(string name, GameObject parent)
         {
             var go = Ui(name + "Scroll", parent);
             var scroll = go.AddComponent<HorizontalScrollSnap>();
-            scroll.PrevButton = Btn(name + "Prev", parent).gameObject;
-            scroll.NextButton = Btn(name + "Next", parent).gameObject;
+            scroll.PrevButton = Btn(name + "Prev", go).gameObject;
+            scroll.NextButton = Btn(name + "Next", go).gameObject;
             var arrows = go.AddComponent<ScrollArrowHandler>();
             scroll.OnSelectionPageChangedEvent += page => arrows.HandleArrows();
             return scroll;
@@ -221,6 +228,7 @@ namespace Example
             menu.hardcoreModeButtonSelected = Btn("HardcoreModeSelected", page);
             menu.normalBackGround = Img("NormalBackground", page, "normal-bg");
             menu.hardcoreBackGround = Img("HardcoreBackground", page, "hardcore-bg");
+            Btn("LevelsBack", page); // MenusUIManager.GoToMenu
         }
 
         static void BuildLevelButton(Level level, GameObject page)
@@ -257,6 +265,7 @@ namespace Example
             menu.RestorePurchasesText = Txt("RestoreText", page, "Restore purchases").gameObject;
             menu.RestorePurchasesSuccess = Txt("RestoreSuccess", page, "Purchases restored", false).gameObject;
             menu.RestorePurchasesFail = Txt("RestoreFail", page, "Restore failed", false).gameObject;
+            Btn("SettingsBack", page); // SettingsManager.GoToMenu
         }
 
         /// <summary>An XP bar: the fill sits in a holder, the target of the money animation.</summary>
@@ -483,6 +492,7 @@ namespace Example
             ui.heartsArena = Hearts("ArenaHeart", ui.arenaUI);
 
             ui.joystick = Img("Joystick", root, "joystick").gameObject;
+            ui.joystick.AddComponent<JoystickFinger>();
             ui.fireButton = Btn("FireButton", root).gameObject;
             ui.tutoArrows = Img("TutoArrows", root, "tuto-arrows", false).gameObject;
             ui.copterHitFeedbackRed = Img("HitRed", root, "hit-red", false).gameObject;
@@ -496,6 +506,7 @@ namespace Example
             ui.pauseFXButtonImg = Btn("PauseFX", pause).GetComponent<Image>();
             ui.homeButton = Btn("PauseHome", pause);
             ui.replayButton = Btn("PauseReplay", pause);
+            Btn("PauseResume", pause); // InGameUIManager.Unpause
             ui.CurrentLevelText = Tmp("PauseLevel", pause);
             ui.MusicOnSprite = Sprite("music-on");
             ui.MusicOffSprite = Sprite("music-off");

@@ -38,5 +38,17 @@ namespace UnityEngine.UI.Extensions
             _currentPage = screenIndex;
             OnSelectionPageChangedEvent?.Invoke(screenIndex);
         }
+
+        /// <summary>A page forward (the Next button's press).</summary>
+        public void NextScreen()
+        {
+            GoToScreen(_currentPage + 1);
+        }
+
+        /// <summary>A page back (the Prev button's press).</summary>
+        public void PreviousScreen()
+        {
+            GoToScreen(_currentPage - 1);
+        }
     }
 }

@@ -15,7 +15,7 @@ namespace Game.Tests
             Run("wait 0.5");
             Assert.True(Game.menusUiManager.arenaUnlockAnimator.enabled, "the arena unlock plays");
 
-            Run("call MenusUIManager.GoToShopArena\ncall MenusUIManager.StartArena\nwait 3");
+            Run("call ArenaUnlocked/MenusUIManager.GoToShopArena\ncall ShopArenaPlay/MenusUIManager.StartArena\nwait 3");
             Assert.StartsWith("Arena", Scene);
             Assert.Equal("00:17", Text("ArenaTimer"));
             Assert.Equal("Round 1", Text("RoundText"));

@@ -110,7 +110,7 @@ namespace Game.Tests
             Run("wait 1");
             Assert.Equal(ufo, Shown("UFO1").transform.position);
 
-            Run("call InGameUIManager.Unpause\nwait 1.5");
+            Run("call PauseResume/InGameUIManager.Unpause\nwait 1.5");
             Assert.Equal(1f, Time.timeScale);
             Assert.Equal("AllSounds", Mix);
 
@@ -124,6 +124,7 @@ namespace Game.Tests
         public void FinishingShowsTheEndScreenAndUnlocksTheNextLevel()
         {
             PlayFirstLevel();
+            Run("stick 1 0");
             WinLevel1();
 
             Assert.Equal("Menu", Scene);
@@ -139,8 +140,10 @@ namespace Game.Tests
             Assert.Equal("1", Text("EndXPLevel"));
             Assert.True(Shown("EndNext").GetComponent<UnityEngine.UI.Button>().interactable);
 
-            Run("call EndGameUI.StartNextGame\nwait 2");
+            Run("call EndNext/EndGameUI.StartNextGame\nwait 2");
             Assert.Equal("Level2", Scene);
+            // The stick held in level 1 went with its scene.
+            Assert.Equal(Shown("Spawn").transform.position, Copter.transform.position);
 
             Restart();
             Run("call MenusUIManager.GoToLevelSelection");
