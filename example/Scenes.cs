@@ -338,6 +338,7 @@ namespace Example
             Button next = Btn("ArenaNext", page), restart = Btn("ArenaRestart", page), home = Btn("ArenaHome", page);
             end.endArenaButtons = new[] { restart, home };
             end.allButtons = new[] { next, restart, home };
+            Btn("ArenaRanks", page);
         }
 
         static void BuildPopups(MenusUIManager menu, GameObject root)

@@ -37,7 +37,7 @@ namespace Game.Tests
                     if (game == 4)
                         Run("call NoAdsPopupController.ForceClose\ncall NoAdsPopupController.AfterForceClose\nwait 0.1");
                     if (game == 5)
-                        Run("call RewardedPopupController.ForceClose\ncall RewardedPopupController.AfterForceClose");
+                        Run("call RewardedClose/RewardedPopupController.Close\ncall RewardedPopupController.AfterForceClose");
                     Run("wait 2.5");
                     Assert.Equal("Level1", Scene);
                 }
