@@ -31,12 +31,13 @@ public class CarController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Once speed drops below velocityMax, acceleration stays on, because nothing here clears
-        // canAccelerate.
+        // Acceleration stays on only while speed is below velocityMax.
         if(rb.velocity.magnitude < velocityMax)
         {
             canAccelerate = true;
         }
+        else
+            canAccelerate = false;
         if(rb.velocity.magnitude >velocityBeforeExplose)
         {
             canExplose = true;

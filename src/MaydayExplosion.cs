@@ -69,7 +69,8 @@ public class MaydayExplosion : MonoBehaviour
 
     public void OnCollisionEnter2D(Collision2D other)
     {
-        if (!explosionOnCollision)
+        // Collisions reach a disabled component too; only a crash armed by the hit explodes.
+        if (!enabled || !explosionOnCollision)
             return;
         // Slow bumps are ignored so only a hard crash explodes.
         if (other.relativeVelocity.magnitude < minVelocityOnCollisionToExplode)

@@ -45,7 +45,7 @@ public class WeaponImpact :MonoBehaviour
         if(autoDestruct)
         {
             StartCoroutine(DestroyAfterTimer());
-            
+            autoDestruct = false; // one timer, not one every physics step
         }
     }
 

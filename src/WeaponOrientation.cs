@@ -11,8 +11,8 @@ public class WeaponOrientation : MonoBehaviour {
 
 	private void Start() {
 		this.rb = GetComponent<Rigidbody2D>();
-		// Seeding with the starting velocity avoids a redundant rotation on the first Update.
-		lastRotation = vector3ToAngle(rb.velocity);
+		// NaN equals no angle, so the first Update always applies the rotation.
+		lastRotation = float.NaN;
 	}
 
 	private void Update() {

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -44,6 +45,11 @@ namespace Game.Tests
             Assert.Single(missiles);
             Assert.Equal("PlayerMissile", missiles[0].GetComponent<SpriteRenderer>().sprite.name);
             Assert.True((Copter.transform.Find("WeaponSpawn").position - missiles[0].transform.position).magnitude < 1);
+            // At a steady speed an orientation turns the missile to its flight plus the offset.
+            Run("wait 0.1");
+            missiles[0].AddComponent<WeaponOrientation>().offset = 90;
+            Run("wait 0.1");
+            Assert.Equal(0f, missiles[0].transform.rotation.eulerAngles.z, 1);
             Run("fire");
             Assert.Single(GameObject.FindGameObjectsWithTag("PlayerBullet"));
             Run("wait 0.3\nfire");
@@ -54,6 +60,11 @@ namespace Game.Tests
         public void KillsAndDiamondsAreCountedCombosAddDiamondsAndTheBossWins()
         {
             PlayFirstLevel();
+            // A UFO not yet shot that bumps fast into a wall neither crashes nor counts.
+            new GameObject("Wall").tag = "Wall";
+            Shown("UFO1").GetComponent<Rigidbody2D>().velocity = new Vector2(-150, 0);
+            Run("touch UFO1 Wall");
+            Assert.Equal("0", Text("EnemiesCount"));
             Run("fire\ntouch PlayerMissile(Clone) UFO1\ntouch Copter(Clone) Diamond1\nwait 1.2");
             Assert.Equal("1", Text("EnemiesCount"));
             Assert.Equal("1", Text("DiamondsCount"));
@@ -71,6 +82,20 @@ namespace Game.Tests
             Assert.Equal("Menu", Scene);
             Assert.Equal(GameStatus.EndGame, Game.status);
             Assert.Equal("Stage 3", Text("EndStage"));
+        }
+
+        [Fact]
+        public void ACarAcceleratesOnlyUpToItsMaximumSpeed()
+        {
+            PlayFirstLevel();
+            var body = new GameObject("Car").AddComponent<Rigidbody2D>();
+            body.gravityScale = 0;
+            var car = body.gameObject.AddComponent<CarController>();
+            typeof(CarController).GetField("rb", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(car, body);
+            car.velocityMax = 2;
+            car.acceleration = 10;
+            Run("wait 2");
+            Assert.True(body.velocity.magnitude < 3, "speed " + body.velocity.magnitude);
         }
 
         [Fact]
