@@ -43,7 +43,7 @@ public class AudioSourcePlayer : MonoBehaviour {
             targetSource.outputAudioMixerGroup = getGroup();
             StartPlaying(targetSource, targetClip, subVolume);
             Sequence.Create()
-                .AddDelay(targetSource.clip.length)
+                .AddDelay(targetSource.clip.length / targetSource.pitch)
                 .AddMethod(() => {
                     Destroy(newSource);
                 })

@@ -80,7 +80,7 @@ public class CopterController : MonoBehaviour
         bool isMoving = stickDirection.x != 0;
         if (isMoving && areDirectionDifferent)
         {
-            transform.SetScaleX(stickDirection.x < 0 ? -1f : 1f);
+            transform.SetScaleX(stickDirection.x < 0 ? -Mathf.Abs(initialX) : Mathf.Abs(initialX));
         }
         feedbackTarget.transform.position = new Vector2(transform.position.x + targetCopter.x, transform.position.y + targetCopter.y);
 

@@ -11,6 +11,7 @@ public class EnnemyBullet : MonoBehaviour
     public float speed;
     public float maxSpeed;
     public Vector2 dirBullet;
+    private bool hit;
     
     // Start is called before the first frame update
     void Start()
@@ -43,7 +44,10 @@ public class EnnemyBullet : MonoBehaviour
     
     void OnCollisionEnter2D(Collision2D coll)
     {
-
+        // Only the first contact explodes the bullet.
+        if (hit)
+            return;
+        hit = true;
         Debug.Log("BIM");
         ProCamera2DShake.Instance.ShakeUsingPreset(1);
         // A hit explodes after a 0.01 s delay instead of at once.

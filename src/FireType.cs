@@ -102,8 +102,8 @@ public class FireType : ScriptableObject {
                 else {
                     var completeOpening = 2 * angleOpening;
                     // Range spreads bullets evenly: 5 bullets with opening 30 land at -30, -15, 0,
-                    // 15 and 30 degrees from the aim. A single bullet divides by zero here.
-                    var percentage      = i                     / (float) (nbBullets - 1);
+                    // 15 and 30 degrees from the aim; a single bullet goes along the aim.
+                    var percentage      = nbBullets > 1 ? i / (float) (nbBullets - 1) : 0.5f;
                     angle = baseAngle - angleOpening + percentage * completeOpening;
                 }
 
@@ -357,7 +357,7 @@ public class FireType : ScriptableObject {
             case Direction.Random:
                 // Angle is a whole number within plus or minus angleOpening of fixedAngle,
                 // mirrored for facing.
-                return getVectorFromAngle(playerDirection.x > 0, Random.Range(fixedAngle - angleOpening, fixedAngle + angleOpening + 1)).normalized;
+                return getVectorFromAngle(playerDirection.x > 0, Random.Range((int) fixedAngle - angleOpening, (int) fixedAngle + angleOpening + 1)).normalized;
 
             case Direction.Target:
                 // Needs a non-null target; other directions ignore it.

@@ -33,14 +33,14 @@ public class MotherShipController : MonoBehaviour
     {
         
         // UP
-        if(transform.position.y >  initPosition.y+amplitude)
+        if(transform.position.y >  initPosition.y+amplitude && velocity.y > 0)
         {
            // Reverses once past amplitude above or below the start height. For example, start y 0
            // and amplitude 2 bounce it near -2 and 2.
            velocity = velocity*-1;
         }
         // DOWN
-        if(transform.position.y <  initPosition.y-amplitude)
+        if(transform.position.y <  initPosition.y-amplitude && velocity.y < 0)
         {
             velocity = velocity*-1;
         }
@@ -62,8 +62,9 @@ public class MotherShipController : MonoBehaviour
             yield return new WaitForSeconds(frequenceSpawner);
             GameObject Alien = Instantiate(spawnedAliens, spawnerposition.transform.position, Quaternion.identity);
             Rigidbody2D rbAlien =  Alien.GetComponent<Rigidbody2D>();
-            // The int overload excludes the max, so the y factor is 0 or 1.
-            rbAlien.AddForce(new Vector2(Random.Range(-1, -2),Random.Range(0, 2))*propulsion, ForceMode2D.Impulse);
+            // The x factor lies between -2 and -1; the int overload excludes the max, so the y factor
+            // is 0 or 1.
+            rbAlien.AddForce(new Vector2(Random.Range(-2f, -1f),Random.Range(0, 2))*propulsion, ForceMode2D.Impulse);
         }
     }
 }

@@ -38,6 +38,8 @@ public class UFOMover : MonoBehaviour
         {
             // Within minProximity the next waypoint is chosen; modulo wraps back to index 0.
             currentObjective = (currentObjective + 1) % pathsPositions.Count;
+            if (pathsPositions[currentObjective] == null)
+                return;
             objective = pathsPositions[currentObjective].position;
         }
         Vector3 moveForce = (objective - t.position).normalized * speed;
