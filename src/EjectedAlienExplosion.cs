@@ -85,7 +85,7 @@ public class EjectedAlienExplosion : MaydayExplosion
                 Debug.LogWarning("Collectible must have a CollectibleMagnet script !");
                 // A collectible without a magnet stops the loop, so none of the remaining
                 // collectibles are spawned.
-                Destroy(c.gameObject);
+                c.Despawn();
                 return;
             }
             var rb = c.GetComponent<Rigidbody2D>();

@@ -62,9 +62,8 @@ public class MotherShipController : MonoBehaviour
             yield return new WaitForSeconds(frequenceSpawner);
             GameObject Alien = Instantiate(spawnedAliens, spawnerposition.transform.position, Quaternion.identity);
             Rigidbody2D rbAlien =  Alien.GetComponent<Rigidbody2D>();
-            // The x factor lies between -2 and -1; the int overload excludes the max, so the y factor
-            // is 0 or 1.
-            rbAlien.AddForce(new Vector2(Random.Range(-2f, -1f),Random.Range(0, 2))*propulsion, ForceMode2D.Impulse);
+            // The int overload excludes the max, so the x factor is -2 or -1 and the y factor 0 or 1.
+            rbAlien.AddForce(new Vector2(Random.Range(-2, 0),Random.Range(0, 2))*propulsion, ForceMode2D.Impulse);
         }
     }
 }

@@ -20,6 +20,7 @@ public class WeaponImpact :MonoBehaviour
     public GameObject[] projectiles;
 
     public bool autoDestruct;
+    private bool timerStarted;
 
 
     // Start is called before the first frame update
@@ -42,11 +43,18 @@ public class WeaponImpact :MonoBehaviour
         {
             Impact();
         }
-        if(autoDestruct)
+        // One timer a spawn, not one every physics step.
+        if(autoDestruct && !timerStarted)
         {
+            timerStarted = true;
             StartCoroutine(DestroyAfterTimer());
-            autoDestruct = false; // one timer, not one every physics step
         }
+    }
+
+    void OnDisable()
+    {
+        // Deactivation stops the timer; the next spawn starts a new one.
+        timerStarted = false;
     }
 
     void OnCollisionEnter2D(Collision2D coll)
