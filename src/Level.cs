@@ -98,7 +98,7 @@ public class Level : ScriptableObject
         {
             // A hardcore level has no UI entry of its own, so it refreshes its normal level's
             // entry.
-            if (lvlUI.level == this || lvlUI.level.hardCoreLevel == this)
+            if (lvlUI.level == this || (lvlUI.level != null && lvlUI.level.hardCoreLevel == this))
             {
                 lvlUI.UpdateUI();
                 return;

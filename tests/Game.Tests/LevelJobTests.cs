@@ -151,6 +151,15 @@ namespace Game.Tests
             Assert.Equal("level-perfect", Sprite("Level-1"));
             Assert.Equal(Color.yellow, Shown("Level-1-Star3").GetComponent<UnityEngine.UI.Image>().color);
             Assert.Equal("level-unlocked", Sprite("Level-2"));
+
+            // A "SOON" slot (a button with no level) ahead of the others leaves the refresh of an
+            // unlocked level's button to run.
+            var soon = Object.Instantiate(Shown("Level-3"), Shown("Level-3").transform.parent).GetComponent<LevelUI>();
+            Game.levelManager.levelsUI.Remove(soon);
+            soon.level = null;
+            Game.levelManager.levelsUI.Insert(0, soon);
+            Example.Assets.Levels[1].unlockNextLevel();
+            Assert.Equal("level-unlocked", Sprite("Level-3"));
         }
     }
 }
