@@ -249,9 +249,12 @@ public class EndRoundArenaUI : MonoBehaviour
             color.a = opacity;
             button.GetComponent<Image>().color = color;
 
-            var color2 = button.GetComponentInChildren<Image>().color;
-            color2.a = opacity;
-            button.GetComponentInChildren<Image>().color = color2;
+            foreach (var image in button.GetComponentsInChildren<Image>())
+            {
+                var color2 = image.color;
+                color2.a = opacity;
+                image.color = color2;
+            }
         }
 
         // After the reward has been watched, the extra-heart button keeps whatever state it was
@@ -281,7 +284,8 @@ public class EndRoundArenaUI : MonoBehaviour
 
     public void showUnlocks()
     {
-        // Hide the sparkle while unlocks play; it comes back when they end.
+        // Hide the sparkle while unlocks play; it comes back with the extra-heart button when they
+        // end.
         if (levelsUnlocked.Count > 0 && blingBling != null)
         {
             blingBling.SetActive(false);
@@ -291,7 +295,7 @@ public class EndRoundArenaUI : MonoBehaviour
         {  
             EnableButtons();
             if (blingBling != null)
-                blingBling.SetActive(true);
+                blingBling.SetActive(EarnHeartButton.interactable);
         });
     }
 
@@ -397,6 +401,7 @@ public class EndRoundArenaUI : MonoBehaviour
         // up.
         animate(hearts[arenaState.totalHearts], true);
         arenaState.totalHearts++;
+        watchedRewarded = true;
         // Keeps previousHearts matching so no heart-loss animation runs for this heart.
         arenaState.previousHearts = arenaState.totalHearts;
     }

@@ -34,9 +34,12 @@ public class UnlockGiftAnimationController : MonoBehaviour {
     }
 
     /// <summary>
-    /// A single given item is shown first, using the callback and list from the previous call.
+    /// A single given item is shown on its own, in the one slot of a fresh list, then its callback
+    /// runs.
     /// </summary>
     public void ShowUnlocks(ShopItem item, Action after) {
+        afterAction = after;
+        levelsUnlocked = new List<int> { 0 };
         itemToShow = item;
         SubShowUnlocks();
     }

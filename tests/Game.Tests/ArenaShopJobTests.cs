@@ -25,24 +25,27 @@ namespace Game.Tests
             Assert.NotEmpty(enemies);
             Assert.All(enemies, e => Assert.Equal("UFO(Clone)", e.name));
 
-            Run("fire\ntouch PlayerMissile(Clone) UFO(Clone)\nwait 1\ntouch Copter(Clone) UFO(Clone)\nwait 18");
+            Run("fire\ntouch PlayerMissile(Clone) UFO(Clone)\nwait 1\ntouch Copter(Clone) UFO(Clone)\nuntouch Copter(Clone) UFO(Clone)\ntouch Copter(Clone) UFO(Clone)\nwait 18");
             Assert.Equal("Menu", Scene);
             Assert.Equal(GameStatus.EndRound, Game.status);
             Assert.Equal("Round 1:", Text("ArenaRound"));
             Assert.Equal("+ 50", Text("ArenaRoundXP"));
-            Assert.Equal("heart-lost", Sprite("ArenaEndHeart5"));
-            Assert.Equal("heart-full", Sprite("ArenaEndHeart4"));
+            Assert.Equal("heart-lost", Sprite("ArenaEndHeart4"));
+            Assert.Equal("heart-full", Sprite("ArenaEndHeart3"));
             Run("wait 5");
             Assert.Equal("x 1", Text("ArenaKilled"));
             string score = Text("ArenaScore");
             Assert.Equal(score, Text("ArenaBestScore"));
 
-            // A rewarded video gives the lost heart back; the next round keeps the hearts.
+            // A rewarded video gives a lost heart back, once a round; the next round keeps the
+            // hearts.
             Run("call EndRoundArenaUI.RewardedForHeart\nwait 1");
-            Assert.Equal("heart-full", Sprite("ArenaEndHeart5"));
+            Assert.Equal("heart-full", Sprite("ArenaEndHeart4"));
+            Assert.False(Shown("EarnHeart").GetComponent<UnityEngine.UI.Button>().interactable);
             Run("call EndRoundArenaUI.NextRound\nwait 3");
             Assert.Equal("Round 2", Text("RoundText"));
-            Assert.Equal("heart-full", Sprite("ArenaHeart5"));
+            Assert.Equal("heart-full", Sprite("ArenaHeart4"));
+            Assert.Equal("heart-lost", Sprite("ArenaHeart5"));
 
             Restart();
             Assert.Equal(score, Game.arenaState.bestScore.ToString());
@@ -102,6 +105,16 @@ namespace Game.Tests
             Run("call UnlockGiftAnimationController.ClickOnGift\ncall UnlockGiftAnimationController.ClickOnGift\ncall UnlockGiftAnimationController.SubShowUnlocks");
             Assert.Equal("Show", gift.unlockedGiftAnimator.lastTrigger);
             Assert.Equal("Raptor", gift.unlockedItemImage.sprite.name);
+
+            // Once the levels' gifts are shown, a single item shows on its own and ends with its
+            // own callback.
+            Run("call UnlockGiftAnimationController.ClickOnGift\ncall UnlockGiftAnimationController.ClickOnGift\ncall UnlockGiftAnimationController.SubShowUnlocks");
+            bool closed = false;
+            gift.ShowUnlocks(Game.shopManager.shopItems.First(item => item.name == "Falcon"), () => closed = true);
+            Assert.Equal("Show", gift.unlockedGiftAnimator.lastTrigger);
+            Assert.Equal("Falcon", gift.unlockedItemImage.sprite.name);
+            Run("call UnlockGiftAnimationController.ClickOnGift\ncall UnlockGiftAnimationController.ClickOnGift\ncall UnlockGiftAnimationController.SubShowUnlocks");
+            Assert.True(closed);
         }
     }
 }
