@@ -40,7 +40,7 @@ public class GameCenterManager: MonoBehaviour
             
             NPBinding.GameServices.LoadAchievements(delegate(Achievement[] array, string errorAchievement)
             {
-                achievements = array.ToList();
+                if (array != null) achievements = array.ToList();
             });
             
             // Load all leaderboards
@@ -181,17 +181,17 @@ public class GameCenterManager: MonoBehaviour
                 List<Level> levels = levelManager.levels;
 
                 // Only the local user's entry is needed, so one result is enough. The board is
-                // recorded as loaded without waiting for a fetch.
+                // recorded once its scores are loaded.
                 Leaderboard totalLb = NPBinding.GameServices.CreateLeaderboardWithID(TotalLeaderboardName);
                 totalLb.MaxResults = 1;
-                OnLeaderboardLoaded(totalLb, true);
+                totalLb.LoadTopScores((scores, localUserScore, error) => OnLeaderboardLoaded(totalLb, error == null));
 
                 // Load all the given levels leaderboards
                 foreach (Level l in levels)
                 {
                     Leaderboard lb = NPBinding.GameServices.CreateLeaderboardWithID(LevelLeaderboardNamePrefix + l.number);
                     lb.MaxResults = 1;
-                    OnLeaderboardLoaded(lb, true);
+                    lb.LoadTopScores((scores, localUserScore, error) => OnLeaderboardLoaded(lb, error == null));
                 }
             })
             .Run();
@@ -205,7 +205,7 @@ public class GameCenterManager: MonoBehaviour
             return;
         }
 
-        Debug.Log("GC: Loaded '"+board.GlobalIdentifier+"' with "+board.LocalUserScore.Value+"..");
+        Debug.Log("GC: Loaded '"+board.GlobalIdentifier+"' with "+board.LocalUserScore?.Value+"..");
 
         // Stops the total and level boards from being added twice when this runs again.
         if (!leaderboards.Contains(board)) leaderboards.Add(board);

@@ -1,6 +1,7 @@
 // Stand-in for VoxelBusters' Native Plugins (game services and cloud key-value store): the local
-// user signs in at once; scores and achievement progress are recorded and printed; the leaderboard
-// and achievement screens print what was recorded. The cloud store is never initialised (the game
+// user signs in at once; scores and achievement progress are recorded and printed; a leaderboard
+// loads the recorded score at once; the leaderboard and achievement screens print what was
+// recorded. The cloud store is never initialised (the game
 // keeps cloud use off) and keeps its values in memory.
 using System;
 using System.Collections.Generic;
@@ -72,6 +73,8 @@ namespace VoxelBusters.NativePlugins
 
     public class Leaderboard
     {
+        public delegate void LoadScoreCompletion(Score[] _scores, Score _localUserScore, string _error);
+
         public string GlobalIdentifier { get; }
         public Score LocalUserScore { get; }
         public int MaxResults { get; set; }
@@ -80,6 +83,12 @@ namespace VoxelBusters.NativePlugins
         {
             GlobalIdentifier = globalIdentifier;
             LocalUserScore = new Score { Value = localUserScore };
+        }
+
+        /// <summary>Answers at once with the local user's score, the one entry here.</summary>
+        public void LoadTopScores(LoadScoreCompletion _onCompletion)
+        {
+            _onCompletion?.Invoke(new[] { LocalUserScore }, LocalUserScore, null);
         }
     }
 
