@@ -10,9 +10,15 @@ namespace MelvoZa
         
         public void Awake()
         {
-            // Only showOnAndroid decides, on every platform. When it is false the object is
-            // destroyed in Awake.
+            // The flag of the platform built for decides; when it is false the object is destroyed
+            // in Awake.
+#if UNITY_IOS
+            perform( showOnIOS );
+#elif UNITY_WEBGL
+            perform( showOnWebGL );
+#else
             perform( showOnAndroid );
+#endif
         }
         
         void perform(bool b)
