@@ -266,8 +266,7 @@ public class AdsManager : MonoBehaviour
 
         var prm = new Promise<bool>();
 
-        // A result other than Complete resolves nothing, so the returned promise stays pending in
-        // that case.
+        // A result other than Complete resolves false, as not bought.
         IAPManager.Instance.BuyProductID(noAdsBundle)
             .ThenInMainThread(result =>
                 {
@@ -277,6 +276,10 @@ public class AdsManager : MonoBehaviour
                         ActivateNoAds();
                         prm.Resolve(true);
                         GameManager.Instance.analyticsManager.BuyNoAds();
+                    }
+                    else
+                    {
+                        prm.Resolve(false);
                     }
                 })
             .Catch(e =>

@@ -40,11 +40,11 @@ public class ArenaState : MonoBehaviour
         bool isUnlocked = ArenaState.isUnlocked;
         Debug.LogWarning("Unlocked: " + isUnlocked);
         MenusUIManager uiManager = GameManager.Instance.menusUiManager;
-        // The menu manager may not exist yet, so this retries every 0.1 s until it does. The retry
-        // passes no argument, so changeToAnimate is false on those calls.
+        // The menu manager may not exist yet, so this retries every 0.1 s until it does, with the
+        // same changeToAnimate.
         if (uiManager == null)
         {
-            Sequence.Create().AddDelay(0.1f).AddMethod(() => { updateUI(); }).Run();
+            Sequence.Create().AddDelay(0.1f).AddMethod(() => { updateUI(changeToAnimate); }).Run();
             return;
         }
         if (isUnlocked == false)

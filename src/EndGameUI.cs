@@ -357,9 +357,12 @@ public class EndGameUI : MonoBehaviour
             Color c = tmpbutton.GetComponent<Image>().color;
             c.a = a;
             tmpbutton.GetComponent<Image>().color = c;
-            Color contentColor = tmpbutton.GetComponentInChildren<Image>().color;
-            contentColor.a = a;
-            tmpbutton.GetComponentInChildren<Image>().color = contentColor;
+            foreach (Image image in tmpbutton.GetComponentsInChildren<Image>())
+            {
+                Color contentColor = image.color;
+                contentColor.a = a;
+                image.color = contentColor;
+            }
         }
         // After a reward the x2 button has been destroyed, so it must not be touched.
         if (!watchedRewarded)

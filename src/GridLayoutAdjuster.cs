@@ -16,8 +16,8 @@ public class GridLayoutAdjuster : MonoBehaviour
         int TotalObj = rt.childCount;
         /* horizontal Count */
         int hC = (int)grid.constraintCount;
-        /* vertical count */
-        int vC = TotalObj / (int)(grid.constraintCount);
+        /* vertical count, a part-filled last row included */
+        int vC = (TotalObj + hC - 1) / hC;
         float spacingW, spacingH;
         if (hC > 1)
         {

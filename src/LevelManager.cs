@@ -128,8 +128,8 @@ public class LevelManager : MonoBehaviour
                 return hardcore ? levels[i-1].hardCoreLevel : levels[i-1];
             }
         }
-        // When everything is unlocked this returns the normal last level, even in hardcore mode.
-        return levels[levels.Count-1];
+        // When everything is unlocked this returns the last level of the mode asked for.
+        return hardcore ? levels[levels.Count-1].hardCoreLevel : levels[levels.Count-1];
     }
 
     public int getNbUnlocked()

@@ -98,6 +98,8 @@ public class DynamicShortcut
 
         var propName = string.Empty;
         var propValue = string.Empty;
+        // Whether the character before is a backslash that escapes this one.
+        var escaped = false;
 
         var sb = new StringBuilder();
 
@@ -116,9 +118,8 @@ public class DynamicShortcut
                     }
                     break;
                 case PROP_NAME_ACC:
-                    // A quote preceded by a backslash is escaped and belongs to the text. At this
-                    // state i is always at least 1, because a quote has already been seen.
-                    if (chars[i] == START && chars[i - 1] != '\\')
+                    // An escaped quote belongs to the text.
+                    if (chars[i] == START && !escaped)
                     {
                         propName = sb.ToString();
 
@@ -140,7 +141,7 @@ public class DynamicShortcut
                     }
                     break;
                 case PROP_VALUE_ACC:
-                    if (chars[i] == START && chars[i - 1] != '\\')
+                    if (chars[i] == START && !escaped)
                     {
                         propValue = sb.ToString();
 
@@ -158,6 +159,7 @@ public class DynamicShortcut
 
                     break;
             }
+            escaped = !escaped && chars[i] == '\\';
         }
 
         return result;
@@ -232,9 +234,9 @@ public class StringHelpers
         if (string.IsNullOrEmpty(s))
             return string.Empty;
 
-        // Every backslash is removed, including ones that were in the original text. For example,
-        // a\\b reads back as ab.
-        return s.Replace("\\", string.Empty);
+        // Undoes the escapes ToJsonString writes. For example, a\\b reads back as a\b and \n as a
+        // new line.
+        return System.Text.RegularExpressions.Regex.Unescape(s);
     }
 }
 
