@@ -59,6 +59,39 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RemoveAllDropsEveryRemovableKeyAlsoFromEarlierSessions()
+        {
+            DataCache.CacheValue(42, "Coins");
+            DataCache.CacheValue(true, "Sound");
+            DataCache.CacheValue("Hornet", "Copter", keepOnLogout: true);
+            Restart();
+            DataCache.CacheValue(3, "Lives");
+            Run("wait 0.1");
+            // Each key is listed once, however often it was cached.
+            var listed = JSONNode.Parse(PlayerPrefs.GetString(Pref("key_for_keys"))).AsArray.Children.Select(k => k.AsString).ToList();
+            Assert.Equal(listed.Distinct(), listed);
+
+            DataCache.RemoveAll();
+            Assert.Equal(0, DataCache.GetInt("Coins"));
+            Assert.False(DataCache.GetBool("Sound"));
+            Assert.Equal(0, DataCache.GetInt("Lives"));
+            Assert.Equal("Hornet", DataCache.GetString("Copter"));
+        }
+
+        [Fact]
+        public void AValueHeldInMemoryIsResetOnRequestAndExpires()
+        {
+            DataCache.CacheValue(42, "Coins");
+            DataCache.CacheValue(1, "Gift", 1, TIME_UNIT.Milliseconds);
+            Run("wait 0.1");
+            System.Threading.Thread.Sleep(5);
+
+            Assert.Equal(0, DataCache.GetInt("Gift"));
+            Assert.Equal(0, DataCache.GetInt("Coins", forceReset: true));
+            Assert.Equal(0, DataCache.GetInt("Coins"));
+        }
+
+        [Fact]
         public void JsonReadsBackWhatItWroteAlsoThroughTheCacheAndARestart()
         {
             var list = new JSONArray();

@@ -38,10 +38,10 @@ namespace PeldeLix.Module.Cache
 
 			_keysToRemove = new JSONArray ();
 
-			JSONArray tmpData = GetJSONArray (_keyForKeys);
-			if (tmpData == null)
+			string tmpData = GetData (_keyForKeys);
+			if (string.IsNullOrEmpty (tmpData))
 				return;
-			_keysToRemove = tmpData;
+			_keysToRemove = JSONNode.Parse (tmpData).AsArray;
 			IsInitiliazed = true;
         }
 
@@ -223,7 +223,7 @@ namespace PeldeLix.Module.Cache
 			if(!IsInitiliazed)
 				Initialize(false);
 
-			if (_lists.ContainsKey (key)) {
+			if (_lists.ContainsKey (key) && !forceReset && (!HasDataKey (key) || GetJSONArray (key) != null)) {
 				returnList = _lists [key] as List<T>;
 			}
 
@@ -282,7 +282,7 @@ namespace PeldeLix.Module.Cache
 			cachedData.Add ("date", now);
 			cachedData.Add ("lifetime", time*(long)timeUnit);
 
-			if (!keepOnLogout) {
+			if (!keepOnLogout && !_keysToRemove.Children.Any (k => k.AsString == key)) {
 				_keysToRemove.Add (key);
 			}
 
@@ -306,7 +306,8 @@ namespace PeldeLix.Module.Cache
 			
 			bool isInList = _arrays.ContainsKey (key);
 
-			if (isInList) {
+			// Cached in this frame: stored at the next fixed update.
+			if (isInList && !forceReset && !HasDataKey (key)) {
 				return _arrays [key] as JSONArray;
 			}
 
@@ -326,7 +327,7 @@ namespace PeldeLix.Module.Cache
 					long lifeTime = dataObj ["lifetime"].AsLong;
 					if (lifeTime < 0 || now - pastTime < lifeTime) {
 						if (!forceReset)
-							return JSONNode.Parse (dataObj ["data"]).AsArray;
+							return isInList ? _arrays [key] as JSONArray : JSONNode.Parse (dataObj ["data"]).AsArray;
 					}
 				}
 			} catch (Exception e) {
@@ -390,7 +391,7 @@ namespace PeldeLix.Module.Cache
 			if (_keysToRemove == null || _keysToRemove.Count == 0)
 				return;
 			
-			for (int i = 0; i < _keysToRemove.Count; i++) {
+			for (int i = _keysToRemove.Count-1; i >= 0; i--) {
 				try{RemoveOne (_keysToRemove [i].AsString);}catch(Exception e){e.GetBaseException();}
 			}
 		}
