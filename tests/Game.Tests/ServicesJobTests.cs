@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using Example;
 using GameAnalyticsSDK;
+using PeldeLix.Module.IAPModule;
+using UnityEngine.Purchasing;
 using Xunit;
 
 namespace Game.Tests
@@ -64,6 +68,19 @@ namespace Game.Tests
 
             Restart();
             Assert.NotNull(Shown("NoAdsButton"));
+        }
+
+        [Fact]
+        public void AStoreReadBeforeItsInitIsStillInitialisedForAPurchase()
+        {
+            // As in a fresh process where a purchase reads the store before the shop starts it.
+            foreach (string field in new[] { "instance", "m_StoreController", "m_StoreExtensionProvider" })
+                Make.Set(typeof(IAPManager), field, null);
+            Game.adsManager.buyNoAds();
+            IAPManager.Init(new List<IAPProduct> { new IAPProduct(AdsManager.noAdsBundle, ProductType.NonConsumable) });
+
+            Assert.Contains("unpaid", Printed(() => Run("call NoAdsButton/MenusUIManager.BuyNoAds\nwait 0.5")));
+            Assert.False(Game.adsManager.hasNoAds);
         }
 
         [Fact]

@@ -23,8 +23,8 @@ namespace PeldeLix.Module.IAPModule
 
 		public static IPromise<ConfigurationBuilder> Init(List<IAPProduct> iapProducts)
 		{
-			if(instance != null)
-				return Promise<ConfigurationBuilder>.Resolved(instance.builder);
+			if(instance != null && instance.initPrm != null)
+				return instance.initPrm;
 			
 			instance = new IAPManager();
 			instance.initPrm = new Promise<ConfigurationBuilder>();
