@@ -50,8 +50,8 @@ namespace PeldeLix.Module.ShopLocal {
 
 				// noads
 				JSONObject noadsLoc = IAPManager.Instance.GetLocalizedInfos(AdsManager.noAdsBundle);
-				// The no-ads price is left unchanged when the store gives no localized price.
-				if(noadsLoc["localizedPriceString"] != null) {
+				// The no-ads price is left unchanged when the store gives no localized info or price.
+				if(noadsLoc != null && noadsLoc["localizedPriceString"] != null) {
 					AdsManager.noAdsPrice = noadsLoc["localizedPriceString"];
 				}
 				
