@@ -81,6 +81,9 @@ namespace PeldeLix.Module.ShopLocal {
 				if(result == PurchaseProcessingResult.Complete) {
 					prm.Resolve(true);
 				}
+				else {
+					prm.Resolve(false);
+				}
 			})
 			.Catch((e) => {
 				Debug.LogError(e.Message);
