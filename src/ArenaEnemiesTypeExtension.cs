@@ -7,11 +7,11 @@ public static class ArenaEnemiesTypeExtension {
     /// example, 5 gives the types 1 and 4.
     /// </summary>
     public static List<ArenaEnemiesType> getTypes(this ArenaEnemiesType type) {
-        var array = (int)type;
+        var mask = (int)type;
         List<ArenaEnemiesType> types = new List<ArenaEnemiesType>();
-        foreach (var a in new List< int> {1, 2, 4, 8,16,32,64 }) {
-            if ((array & a) != 0) {
-                types.Add((ArenaEnemiesType)a);
+        foreach (var bit in new List< int> {1, 2, 4, 8,16,32,64 }) {
+            if ((mask & bit) != 0) {
+                types.Add((ArenaEnemiesType)bit);
             }
         }
         return types;
