@@ -41,18 +41,18 @@ public class ArenaSpawner : MonoBehaviour {
         // Shuffling randomises which matching spot is used. lastSpot is skipped so the same spot
         // is not used twice in a row.
         spots.Shuffle();
-        foreach (var a in spots) {
-            if (a == null || a.types == 0 || a == lastSpot) continue;
-            if (a.types.contains(type)) {
-                a.Spawn(getPrefabFromType(type),arenaVars.spawnFXs.Random());
-                lastSpot = a;
+        foreach (var spot in spots) {
+            if (spot == null || spot.types == 0 || spot == lastSpot) continue;
+            if (spot.types.contains(type)) {
+                spot.Spawn(getPrefabFromType(type),arenaVars.spawnFXs.Random());
+                lastSpot = spot;
 
                 //delete infinite tank spawn point once it has been used
                 if (type == ArenaEnemiesType.Tank) {
-                    a.types -= type;
-                    if (a.types == 0) {
-                        spots.Remove(a);
-                        Destroy(a);
+                    spot.types -= type;
+                    if (spot.types == 0) {
+                        spots.Remove(spot);
+                        Destroy(spot);
                         lastSpot = null;
                     }
                 }
@@ -66,9 +66,9 @@ public class ArenaSpawner : MonoBehaviour {
     }
 
     GameObject getPrefabFromType(ArenaEnemiesType type) {
-        foreach(var a in arenaVars.typeMap) {
-            if (a.Type == type) {
-                return a.prefab;
+        foreach(var entry in arenaVars.typeMap) {
+            if (entry.Type == type) {
+                return entry.prefab;
             }
         }
         // Types missing from typeMap fall back to the first entry's prefab.
