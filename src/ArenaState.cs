@@ -68,7 +68,6 @@ public class ArenaState : MonoBehaviour
         }
         else
         {
-            bool hasBeenAnimated = ArenaState.hasBeenAnimated;
             if (hasBeenAnimated == true)
             {
                 if (uiManager.arenaLockedButton != null)
