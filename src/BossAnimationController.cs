@@ -106,7 +106,7 @@ public class BossAnimationController : MonoBehaviour
             MarkHit();
             // Damage comes from the current copter's weapon, not from the bullet, cast to int.
             life -= (int)GameManager.Instance.levelManager.currentLevel.currentCopter.GetComponent<ShootController>().fire.damage;
-            lifeBar.fillAmount = (float)life / (float)startingLife;
+            lifeBar.fillAmount = (float)life / startingLife;
             if (life <= 0)
             {
                 if (GameManager.Instance != null)
