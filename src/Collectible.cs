@@ -34,8 +34,7 @@ public class Collectible : MonoBehaviour {
         if(coll.gameObject.tag == "Player")
         {
             ps.SetActive(true);
-            var psMainTime = ps.GetComponent<ParticleSystem>().main;
-            float particleDuration = psMainTime.startLifetimeMultiplier;
+            float particleDuration = ps.GetComponent<ParticleSystem>().main.startLifetimeMultiplier;
             GetComponent<SpriteRenderer>().enabled = false;
             // The object is destroyed only after the particle lifetime, so the effect can play.
             // The sprite is hidden straight away.
