@@ -55,10 +55,9 @@ public class CurrentLevel
             Debug.LogWarning("GameObject \"EnemiesPaths\" not found !");
             return;
         }
-        GameObject[] otherPath = GameObject.FindGameObjectsWithTag("EnemyPath");
-        foreach (GameObject gameObject in otherPath)
+        foreach (GameObject path in GameObject.FindGameObjectsWithTag("EnemyPath"))
         {
-            gameObject.transform.parent = pathHolder.transform;
+            path.transform.parent = pathHolder.transform;
         }
     }
 
