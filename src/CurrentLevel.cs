@@ -113,21 +113,21 @@ public class CurrentLevel
         level.updateUI();
     }
 
-    public void Collect(int i = 1)
+    public void Collect(int count = 1)
     {
-        collectedCollectibles += i;
+        collectedCollectibles += count;
         // Also adds to the arena total, which persists across levels, unlike the per-level count.
-        GameManager.Instance.arenaState.collectedCollectibles += i;
+        GameManager.Instance.arenaState.collectedCollectibles += count;
         inGameUiManager.collectiblesCountText.text = collectedCollectibles.ToString();
         inGameUiManager.diamondsTextArena.text = GameManager.Instance.arenaState.collectedCollectibles.ToString();
         
     }
 
-    public void kill(int i = 1)
+    public void kill(int count = 1)
     {
-        killedEnemies += i;
+        killedEnemies += count;
         inGameUiManager.enemiesCountText.text = killedEnemies.ToString();
-        GameManager.Instance.arenaState.enemiesKilled += i;
+        GameManager.Instance.arenaState.enemiesKilled += count;
     }
 
     /// <summary>
