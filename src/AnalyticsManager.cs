@@ -49,9 +49,9 @@ public class AnalyticsManager: MonoBehaviour
         param.Add("Copter", GameManager.Instance.shopManager.playersItem.name);
         param.Add("PlayerLevel", PlayerXPManager.Instance.get(PlayerXPValue.Level));
         AnalyticsCenter.SendEvent(CommonEventName.StartGame, param);
-        var copter =
+        var eventName =
             $"PlayedCopter:{(GameManager.Instance.levelManager.currentLevel.level.isArena ? "Arena" : "Arcade")}:{ShopManager.Instance.playersItem.name}";
-        AnalyticsCenter.SendEvent(copter, new Dictionary<string, object>() {{"value", 1f}});
+        AnalyticsCenter.SendEvent(eventName, new Dictionary<string, object>() {{"value", 1f}});
     }
 
     public void EndGame(bool success, Level l, ShopItem copter, int nbCoptersUnlocked, int levelsUnlocked, float time, int enemiesKilled, int life, int score, int totalScore = 0)
