@@ -82,10 +82,9 @@ public class AnalyticsManager: MonoBehaviour
             AnalyticsCenter.SendEvent("GameTime", getDictionaryForDesignEvent(time));
             AnalyticsCenter.SendEvent($"GameTimeStage{l.number}", getDictionaryForDesignEvent(time));
             
-            var text = copter.name;
             // Joins every digit in the copter name, so "Copter12" gives 12; names without digits
             // send no CopterUsed event.
-            var digits = new String(text.Where(Char.IsDigit).ToArray());
+            var digits = new String(copter.name.Where(Char.IsDigit).ToArray());
             int index = -1;
             if (Int32.TryParse(digits, out index) && index >= 0)
             {
@@ -123,17 +122,14 @@ public class AnalyticsManager: MonoBehaviour
         // As with printInterstitial, a passed dictionary is changed in place and must not already
         // contain "Page".
         var param = parameters ?? new Dictionary<string, object>();
-        var pageName = status.ToString();
-        param.Add("Page", pageName);
+        param.Add("Page", status.ToString());
         if (status == GameStatus.Shop || status == GameStatus.ShopArena)
         {
-            int page = GameManager.Instance.menusUiManager.shopScrollView._currentPage;
-            param.Add("PageNumber", page);
+            param.Add("PageNumber", GameManager.Instance.menusUiManager.shopScrollView._currentPage);
         }
         else if (status == GameStatus.LevelSelection)
         {
-            int index = GameManager.Instance.menusUiManager.levelScrollView._currentPage;
-            param.Add("PageIndex", index);
+            param.Add("PageIndex", GameManager.Instance.menusUiManager.levelScrollView._currentPage);
         }
         
         sendEvent("ShowPage", param);
