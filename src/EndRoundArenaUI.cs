@@ -145,25 +145,24 @@ public class EndRoundArenaUI : MonoBehaviour
         // No heart lost: bounce every heart so the step still gives feedback.
         if (arenaState.totalHearts == arenaState.previousHearts)
         {
-            foreach (var go in hearts)
-                Bounce(go.gameObject, 1.1f, animationDuration, Easings.EasingFunctions.QuadraticEaseOut);
+            foreach (var heart in hearts)
+                Bounce(heart.gameObject, 1.1f, animationDuration, Easings.EasingFunctions.QuadraticEaseOut);
         }
         else
         {
             var nbGoingToAnimate = arenaState.previousHearts - arenaState.totalHearts;
-            var sequence2 = Sequence.Create();
-                    var dur = animationDuration;
+            var heartsSequence = Sequence.Create();
 
             for (var i = 0; i < nbGoingToAnimate; i++)
             {
                 // Flip from the highest held heart downward; for example with 4 held and 2 lost,
                 // indices 3 then 2 flip. Max keeps the index from going below zero.
                 int currentIndex = Mathf.Max(0, arenaState.previousHearts - i - 1);
-                sequence2.AddMethod(() => animate(hearts[currentIndex], false))
-                       .AddDelay(dur);
+                heartsSequence.AddMethod(() => animate(hearts[currentIndex], false))
+                       .AddDelay(animationDuration);
             }
 
-            sequence2.Run();
+            heartsSequence.Run();
         }
 
         // Written at once even though the flips play later, so anything reading previousHearts
