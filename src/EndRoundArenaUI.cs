@@ -250,9 +250,9 @@ public class EndRoundArenaUI : MonoBehaviour
 
             foreach (var image in button.GetComponentsInChildren<Image>())
             {
-                var color2 = image.color;
-                color2.a = opacity;
-                image.color = color2;
+                var imageColor = image.color;
+                imageColor.a = opacity;
+                image.color = imageColor;
             }
         }
 
