@@ -194,7 +194,7 @@ public class EndGameUI : MonoBehaviour
             reference = 1;
         }
         // The result is truncated, so 9 of 10 enemies gives 90 % and no star.
-        int percentage = (int)((float)value / (float)reference * 100f);
+        int percentage = (int)((float)value / reference * 100f);
         //If star: add collectibles number
         if (percentage >= 100)
         {
