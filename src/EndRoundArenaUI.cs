@@ -298,19 +298,19 @@ public class EndRoundArenaUI : MonoBehaviour
         });
     }
 
-    private void animate(Image i, bool enabled)
+    private void animate(Image heart, bool enabled)
     {
-        Bounce(i.gameObject, 1.1f, animationDuration, Easings.EasingFunctions.QuadraticEaseOut, () =>
+        Bounce(heart.gameObject, 1.1f, animationDuration, Easings.EasingFunctions.QuadraticEaseOut, () =>
         {
-            i.sprite = enabled ? heartImg : heartLostImg;
+            heart.sprite = enabled ? heartImg : heartLostImg;
         });
     }
 
-    private void setHearts(int i)
+    private void setHearts(int count)
     {
         for(var j = 0; j < hearts.Length; j++)
         {
-            if (j >= i)
+            if (j >= count)
                 hearts[j].sprite = heartLostImg;
         }
     }
