@@ -15,7 +15,7 @@ public class GridLayoutAdjuster : MonoBehaviour
         RectTransform rt = grid.GetComponent<RectTransform>();
         int TotalObj = rt.childCount;
         /* horizontal Count */
-        int hC = (int)grid.constraintCount;
+        int hC = grid.constraintCount;
         /* vertical count, a part-filled last row included */
         int vC = (TotalObj + hC - 1) / hC;
         float spacingW, spacingH;
