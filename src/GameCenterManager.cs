@@ -38,9 +38,9 @@ public class GameCenterManager: MonoBehaviour
             // Achievements and leaderboards are loaded only after a successful login.
             if (!success) return;
             
-            NPBinding.GameServices.LoadAchievements(delegate(Achievement[] array, string errorAchievement)
+            NPBinding.GameServices.LoadAchievements(delegate(Achievement[] loadedAchievements, string errorAchievement)
             {
-                if (array != null) achievements = array.ToList();
+                if (loadedAchievements != null) achievements = loadedAchievements.ToList();
             });
             
             // Load all leaderboards
