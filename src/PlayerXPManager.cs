@@ -101,8 +101,7 @@ public class PlayerXPManager : MonoBehaviour
             return;
         if (json == null)
             Load();
-        string str = val.ToString();
-        json[str] = new JSONNumber(i);
+        json[val.ToString()] = new JSONNumber(i);
     }
 
     public void add(PlayerXPValue val, int i)
@@ -111,9 +110,7 @@ public class PlayerXPManager : MonoBehaviour
             return;
         if (json == null)
             Load();
-        string str = val.ToString();
-        int valu = get(val);
-        json[str] = new JSONNumber(valu + i);
+        json[val.ToString()] = new JSONNumber(get(val) + i);
     }
 
 
