@@ -101,8 +101,7 @@ public class PlayerXPUI : MonoBehaviour {
             var baseExp = currentExp;
             audioSource.Play();
             Extensions.CountTo(baseExp, newExpManager.get(PlayerXPValue.Exp), animationDuration * 2, tmpExp => {
-                            var fillAmount = tmpExp / (float) currentLevelExp;
-                            expProgression.fillAmount = fillAmount;
+                            expProgression.fillAmount = tmpExp / (float) currentLevelExp;
                             currentExpText.text = tmpExp.ToString();
                         },
                         () => {
@@ -146,12 +145,10 @@ public class PlayerXPUI : MonoBehaviour {
         //Means we're already animated, just focus on target XP animation
         if (level == targetLevel) {
             //Get the currentExp and set it so later we can add from there
-            var currExpManager = PlayerXPManager.Instance;
-            int currentLevelExp = currExpManager.get(PlayerXPValue.LevelExp);
+            int currentLevelExp = PlayerXPManager.Instance.get(PlayerXPValue.LevelExp);
             audioSource.Play();
             Extensions.CountTo(0, targetExp, animationDuration * 2, tmpExp => {
-                            var fillAmount = tmpExp / (float) currentLevelExp;
-                            expProgression.fillAmount = fillAmount;
+                            expProgression.fillAmount = tmpExp / (float) currentLevelExp;
                             currentExpText.text = tmpExp.ToString();
                         },
                         () => {
@@ -171,8 +168,7 @@ public class PlayerXPUI : MonoBehaviour {
 
             audioSource.Play();
             Extensions.CountTo(baseExp, currentLevelExp, animationDuration * 2, tmpExp => {
-                            var fillAmount = tmpExp / (float) currentLevelExp;
-                            expProgression.fillAmount = fillAmount;
+                            expProgression.fillAmount = tmpExp / (float) currentLevelExp;
                             currentExpText.text = tmpExp.ToString();
                         },
                         () => {
