@@ -49,8 +49,8 @@ public class MaydayExplosion : MonoBehaviour
             GameManager.Instance.levelManager.currentLevel.kill(1);
         audioPlayer.Play();
         var pos = explodedAlienSpawnPosition == null ? transform.position : explodedAlienSpawnPosition.position;
-        var prefab = Instantiate(alienExplodedList[UnityEngine.Random.Range(0, alienExplodedList.Count)], pos, Quaternion.identity);
-        Rigidbody2D rb2 = prefab.GetComponent<Rigidbody2D>();
+        var explodedAlien = Instantiate(alienExplodedList[UnityEngine.Random.Range(0, alienExplodedList.Count)], pos, Quaternion.identity);
+        Rigidbody2D explodedAlienRb = explodedAlien.GetComponent<Rigidbody2D>();
 
         // With no delay the stored hit impulse is used, otherwise the body's current fall
         // velocity.
@@ -60,8 +60,8 @@ public class MaydayExplosion : MonoBehaviour
         // Direction keeps only its sideways sign and size; y is forced to 2 so debris always flies
         // upward. Example: velocity (10,0) gives (1,2) times 10/5, so (2,4).
         realExplosionForce.y = 2;
-        rb2.velocity = realExplosionForce * intensity / 5;
-        rb2.AddTorque(UnityEngine.Random.Range(-3f, 3f), ForceMode2D.Impulse);
+        explodedAlienRb.velocity = realExplosionForce * intensity / 5;
+        explodedAlienRb.AddTorque(UnityEngine.Random.Range(-3f, 3f), ForceMode2D.Impulse);
 
         Instantiate(explosionPrefab, transform.position, Quaternion.identity);
         Destroy(gameObject);
