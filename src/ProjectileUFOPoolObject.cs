@@ -12,10 +12,9 @@ public class ProjectileUFOPoolObject : PoolObject {
 
         // A WeaponLifeTime added while in use is removed, so a reused projectile does not carry an
         // old timer.
-        WeaponLifeTime temp;
-        temp = GetComponent<WeaponLifeTime>();
-        if (temp != null) {
-            Destroy(temp);
+        WeaponLifeTime lifeTime = GetComponent<WeaponLifeTime>();
+        if (lifeTime != null) {
+            Destroy(lifeTime);
         }
     }
 
