@@ -120,9 +120,9 @@ public class MissileController : PoolObject, IShooter {
     
     void EnableParticles(bool b) {
         var ps = GetComponentsInChildren<ParticleSystem>().ToList();
-        var partickeSystems = GetComponents<ParticleSystem>().ToList();
-        if (partickeSystems.Count > 0) {
-            foreach (var p in partickeSystems) {
+        var ownParticleSystems = GetComponents<ParticleSystem>().ToList();
+        if (ownParticleSystems.Count > 0) {
+            foreach (var p in ownParticleSystems) {
                 ps.Add(p);
             }
         }
@@ -141,9 +141,9 @@ public class MissileController : PoolObject, IShooter {
 
         var listOfLr = GetComponentsInChildren<LineRenderer>().ToList();
 
-        var listOfLr2 = GetComponents<LineRenderer>().ToList();
-        if (listOfLr2.Count > 0) {
-            foreach (var lr in listOfLr2) {
+        var ownLineRenderers = GetComponents<LineRenderer>().ToList();
+        if (ownLineRenderers.Count > 0) {
+            foreach (var lr in ownLineRenderers) {
                 listOfLr.Add(lr);
             }
         }
@@ -161,9 +161,9 @@ public class MissileController : PoolObject, IShooter {
 
         var listOfTrails = GetComponentsInChildren<TrailRenderer>().ToList();
 
-        var listOfTrails2 = GetComponents<TrailRenderer>().ToList();
-        if (listOfTrails2.Count > 0) {
-            foreach (var tr in listOfTrails2) {
+        var ownTrails = GetComponents<TrailRenderer>().ToList();
+        if (ownTrails.Count > 0) {
+            foreach (var tr in ownTrails) {
                 listOfTrails.Add(tr);
             }
         }
