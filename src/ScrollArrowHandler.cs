@@ -30,20 +30,20 @@ public class ScrollArrowHandler : MonoBehaviour {
 
 		// prev arrow
 		bool hasPrev = cPage > 0;
-		Color newArrowColor = Color.white;
-		newArrowColor.a = hasPrev ? 1 : 0.75f;
+		Color prevArrowColor = Color.white;
+		prevArrowColor.a = hasPrev ? 1 : 0.75f;
 		this.prevArrow.interactable = hasPrev;
 		foreach (Image img in prevImgs) {
-			img.color = newArrowColor;
+			img.color = prevArrowColor;
 		}
 
 		// next arrow
 		bool hasNext = cPage < scrollView.ChildObjects.Length - 1;
-		Color NewArrowColor = Color.white;
-		NewArrowColor.a = hasNext ? 1 : 0.75f;
+		Color nextArrowColor = Color.white;
+		nextArrowColor.a = hasNext ? 1 : 0.75f;
 		this.nextArrow.interactable = hasNext;
 		foreach (Image img in nextImgs) {
-			img.color = NewArrowColor;
+			img.color = nextArrowColor;
 		}
 	}
 }
