@@ -12,14 +12,14 @@ public class TargetOrientation : MonoBehaviour {
         angle = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg;
         transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
 
-        float parentSign = transform.parent.localScale.x;
-        float sign = transform.localScale.x;
+        float parentScaleX = transform.parent.localScale.x;
+        float scaleX = transform.localScale.x;
         // Keeps this x scale's sign the same as the parent's without changing its size. For
         // example, parent -1 and own 0.5 give -0.5. A parent is required.
-        bool needToFlip = (parentSign < 0f) != (sign < 0f);
+        bool needToFlip = (parentScaleX < 0f) != (scaleX < 0f);
         if(needToFlip)
         {
-            transform.SetScaleX(parentSign < 0f ? -Mathf.Abs(sign) : Mathf.Abs(sign));
+            transform.SetScaleX(parentScaleX < 0f ? -Mathf.Abs(scaleX) : Mathf.Abs(scaleX));
         }
     }
 }
