@@ -29,19 +29,19 @@ public class QuickActionsManager : MonoBehaviour
 
     public void HandleQuickAction()
 	{
-        var quickActions = QuickActionsPlugin.GetShortcut();
-		if (quickActions == null)
+        var quickAction = QuickActionsPlugin.GetShortcut();
+		if (quickAction == null)
 		{
             return;
 		}
 
 		// Type strings must match the type values in the shortcuts array and the checks in the two
 		// update methods.
-		if (quickActions.type == "StartNextLevel")
+		if (quickAction.type == "StartNextLevel")
 		{
             PlayNow(false);
         }
-        else if (quickActions.type == "StartNextLevelHardcore")
+        else if (quickAction.type == "StartNextLevelHardcore")
         {
             PlayNow(true);
         }
@@ -49,13 +49,13 @@ public class QuickActionsManager : MonoBehaviour
 
     public void enableDynamicActions()
 	{
-        var levelAttempt = GameManager.Instance.levelManager.getLastUnlockedLevel(false);
+        var lastLevel = GameManager.Instance.levelManager.getLastUnlockedLevel(false);
         // With no unlocked level yet, the subtitle falls back to level 1.
-        var nextLevel = levelAttempt == null ? 1 : levelAttempt.number;
+        var nextLevel = lastLevel == null ? 1 : lastLevel.number;
         UpdatePlayNowAction(nextLevel);
 
-        var levelAttemptHardcore = GameManager.Instance.levelManager.getLastUnlockedLevel(true);
-        var nextLevelHardcore = levelAttemptHardcore == null ? 1 : levelAttemptHardcore.number;
+        var lastLevelHardcore = GameManager.Instance.levelManager.getLastUnlockedLevel(true);
+        var nextLevelHardcore = lastLevelHardcore == null ? 1 : lastLevelHardcore.number;
         UpdatePlayNowHardcoreAction(nextLevelHardcore);
 
         // Each update method already pushes the list, so this third push repeats the same data.
