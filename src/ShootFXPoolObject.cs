@@ -8,11 +8,11 @@ public class ShootFXPoolObject : PoolObject {
     /// other.
     /// </summary>
     public override void AfterSpawn() {
-        base.gameObject.SetActive(true);
+        gameObject.SetActive(true);
     }
 
     public override void BeforeDespawn() {
-        base.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 
 }
