@@ -89,8 +89,8 @@ public class RewardedPopupController : MonoBehaviour {
     /// <summary>
     /// Clears the callback after invoking it so animation events cannot report twice.
     /// </summary>
-    public void After(bool b) {
-        afterAction?.Invoke(b);
+    public void After(bool unlocked) {
+        afterAction?.Invoke(unlocked);
         afterAction = null;
     }
 
