@@ -16,7 +16,7 @@ public class WeaponImpact :MonoBehaviour
     public float sensibleShake;
 
     public float waitTime;
-    private Vector3 tempPosWeapon;
+    private Vector3 hitPosition;
     public GameObject[] projectiles;
 
     public bool autoDestruct;
@@ -64,7 +64,7 @@ public class WeaponImpact :MonoBehaviour
         if((coll.gameObject.tag == "ShootPlayer")||(collidesWithPlayer && coll.gameObject.tag == "Player" )|| collidesAll)
         {
             // Stores what was hit. The push itself is applied in the next FixedUpdate.
-            tempPosWeapon = coll.transform.position;
+            hitPosition = coll.transform.position;
             impact =true;
             // Shakes only when the weapon moves faster than sensibleShake.
             if(rb.velocity.magnitude > sensibleShake)
@@ -78,7 +78,7 @@ public class WeaponImpact :MonoBehaviour
     {
         // The offset is not normalized, so the impulse grows with distance. For example, offset
         // (0.5,0) with speed 4 gives (2,0).
-        directionImpact = transform.position - tempPosWeapon;
+        directionImpact = transform.position - hitPosition;
         rb.AddForce(directionImpact*speed,ForceMode2D.Impulse);
         impact = false;
     }
