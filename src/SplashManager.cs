@@ -61,13 +61,13 @@ public class SplashManager : MonoBehaviour
 
         DataCache.setOnKeyValueChangedAction((reason, keys) =>
         {
-            string w = string.Empty;
+            string joinedKeys = string.Empty;
 
             foreach (string key in keys)
             {
-                w += key + ",";
+                joinedKeys += key + ",";
             }
-            w += ",";
+            joinedKeys += ",";
 
             // All three change reasons run the same loop: each cached key is read from the cloud
             // and written back.
