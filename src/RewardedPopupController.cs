@@ -138,7 +138,7 @@ public class RewardedPopupController : MonoBehaviour {
             return null;
         }
 
-        rewardedItems.Sort(((x, y) => x.getRemainingRewarded().CompareTo(y.getRemainingRewarded())));
+        rewardedItems.Sort((x, y) => x.getRemainingRewarded().CompareTo(y.getRemainingRewarded()));
         return rewardedItems[0];
     }
 }
