@@ -89,8 +89,8 @@ public class RewardedPopupController : MonoBehaviour {
     /// <summary>
     /// Clears the callback after invoking it so animation events cannot report twice.
     /// </summary>
-    public void After(bool b) {
-        afterAction?.Invoke(b);
+    public void After(bool unlocked) {
+        afterAction?.Invoke(unlocked);
         afterAction = null;
     }
 
@@ -138,7 +138,7 @@ public class RewardedPopupController : MonoBehaviour {
             return null;
         }
 
-        rewardedItems.Sort(((x, y) => x.getRemainingRewarded().CompareTo(y.getRemainingRewarded())));
+        rewardedItems.Sort((x, y) => x.getRemainingRewarded().CompareTo(y.getRemainingRewarded()));
         return rewardedItems[0];
     }
 }
