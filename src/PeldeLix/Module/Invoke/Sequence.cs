@@ -8,7 +8,7 @@ namespace PeldeLix.Module.Invoke
 {
 	public class Sequence
 	{
-		private List<Func<IEnumerator>> l;
+		private List<Func<IEnumerator>> steps;
 		private Boolean stopNow;
 		private Boolean stop;
 
@@ -16,12 +16,12 @@ namespace PeldeLix.Module.Invoke
 
 		private Sequence(Func<IEnumerator> func=null, float initialDelay=0f, float repeateRate=-1f, int numberOfRepeat=1)
 		{
-			l = new List<Func<IEnumerator>> ();
+			steps = new List<Func<IEnumerator>> ();
 			stop = false;
 			stopNow = false;
 			if(func != null)
 			{
-				l.Add (func);
+				steps.Add (func);
 				MainThreadExecutor.StartSequence (this, numberOfRepeat, initialDelay, repeateRate);
 			}
 		}
@@ -33,31 +33,31 @@ namespace PeldeLix.Module.Invoke
 
 		public Sequence AddMethod(Action function)
 		{
-			l.Add (() => { function(); return null; });
+			steps.Add (() => { function(); return null; });
 			return this;
 		}
 
 		public Sequence AddSequence(Sequence seq)
 		{
-			l.AddRange (seq.l);
+			steps.AddRange (seq.steps);
 			return this;
 		}
 
 		public Sequence AddMethod(IEnumerator enumerator)
 		{
-			l.Add (() => { return enumerator; });
+			steps.Add (() => { return enumerator; });
 			return this;
 		}
 
 		public Sequence AddDelay (float time)
 		{
-			l.Add (() => { return Delay(time); });
+			steps.Add (() => { return Delay(time); });
 			return this;
 		}
 
 		public Sequence AddFrameDelay (int frameDelay)
 		{
-			l.Add (() => { return CoroutineFrameDelay(frameDelay); });
+			steps.Add (() => { return CoroutineFrameDelay(frameDelay); });
 			return this;
 		}
 
@@ -74,7 +74,7 @@ namespace PeldeLix.Module.Invoke
 		}
 
 		public void Clear () {
-			l.Clear ();
+			steps.Clear ();
 		}
 
 		public void Stop()
@@ -142,7 +142,7 @@ namespace PeldeLix.Module.Invoke
 
 			do
 			{
-				foreach (Func<IEnumerator> f in l)
+				foreach (Func<IEnumerator> f in steps)
 				{
 					if (stopNow)
 						break;
