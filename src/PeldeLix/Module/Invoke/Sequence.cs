@@ -106,8 +106,7 @@ namespace PeldeLix.Module.Invoke
 
 		private static void RunRepeat (IEnumerator enumerator, int numberOfRepeat, float initialDelay = 0f, float repeateRate = 0f)
 		{
-			Func<IEnumerator> lambda = () => { return enumerator; };
-			new Sequence (lambda, initialDelay, repeateRate, numberOfRepeat);
+			new Sequence (() => { return enumerator; }, initialDelay, repeateRate, numberOfRepeat);
 		}
 
 		public static void RunRepeat (Func<IEnumerator> enumerator, int numberOfRepeat, float initialDelay = 0f, float repeateRate = 0f)
@@ -122,8 +121,7 @@ namespace PeldeLix.Module.Invoke
 
 		public static void RunRepeat (Action function, int numberOfRepeat, float initialDelay = 0f, float repeateRate = 0f)
 		{
-			Func<IEnumerator> lambda = () => { function.Invoke(); return null; };
-			new Sequence (lambda, initialDelay, repeateRate, numberOfRepeat);
+			new Sequence (() => { function.Invoke(); return null; }, initialDelay, repeateRate, numberOfRepeat);
 		}
 
 		public void RunOn (MainThreadExecutor thread, float initialDelay = 0f, float repeateRate = -1f, int numberOfRepeat = 1)
