@@ -308,7 +308,7 @@ namespace PeldeLix.Module.Cache
 
 			// Cached in this frame: stored at the next fixed update.
 			if (isInList && !forceReset && !HasDataKey (key)) {
-				return _arrays [key] as JSONArray;
+				return _arrays [key];
 			}
 
 			if (!HasDataKey (key))
@@ -327,7 +327,7 @@ namespace PeldeLix.Module.Cache
 					long lifeTime = dataObj ["lifetime"].AsLong;
 					if (lifeTime < 0 || now - pastTime < lifeTime) {
 						if (!forceReset)
-							return isInList ? _arrays [key] as JSONArray : JSONNode.Parse (dataObj ["data"]).AsArray;
+							return isInList ? _arrays [key] : JSONNode.Parse (dataObj ["data"]).AsArray;
 					}
 				}
 			} catch (Exception e) {
