@@ -230,15 +230,15 @@ namespace PeldeLix.Module.Cache
 			if (returnList != null)
 				return returnList;
 			
-			JSONArray jsonObj = GetJSONArray (key, forceReset);
-			if (jsonObj == null)
+			JSONArray jsonArray = GetJSONArray (key, forceReset);
+			if (jsonArray == null)
 				return null;
 
 			Type objType = typeof(T);
 			returnList = new List<T>();
-			for (int i = 0; i < jsonObj.Count; i++) {
+			for (int i = 0; i < jsonArray.Count; i++) {
 				T t = (T)Activator.CreateInstance(objType);
-				t.Init (jsonObj [i].AsObject);
+				t.Init (jsonArray [i].AsObject);
 				returnList.Add (t);
 			}
 
