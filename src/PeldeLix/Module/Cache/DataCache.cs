@@ -304,10 +304,10 @@ namespace PeldeLix.Module.Cache
 			if (_arrays == null)
 				return null;
 			
-			bool isInList = _arrays.ContainsKey (key);
+			bool isInArrays = _arrays.ContainsKey (key);
 
 			// Cached in this frame: stored at the next fixed update.
-			if (isInList && !forceReset && !HasDataKey (key)) {
+			if (isInArrays && !forceReset && !HasDataKey (key)) {
 				return _arrays [key];
 			}
 
@@ -327,7 +327,7 @@ namespace PeldeLix.Module.Cache
 					long lifeTime = dataObj ["lifetime"].AsLong;
 					if (lifeTime < 0 || now - pastTime < lifeTime) {
 						if (!forceReset)
-							return isInList ? _arrays [key] : JSONNode.Parse (dataObj ["data"]).AsArray;
+							return isInArrays ? _arrays [key] : JSONNode.Parse (dataObj ["data"]).AsArray;
 					}
 				}
 			} catch (Exception e) {
