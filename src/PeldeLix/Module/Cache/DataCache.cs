@@ -288,12 +288,10 @@ namespace PeldeLix.Module.Cache
 
 			AddKeyToAllKeys (key);
 
-			Action action = null;
-			action = delegate {
+			Action action = delegate {
 				StoreData (key, cachedData.ToString ());
 				if (!keepOnLogout)
 					StoreData (_keyForKeys, _keysToRemove.ToString ());
-				return;
 			};
 
 			MainThreadExecutor.executeInFixedUpdate (action);
