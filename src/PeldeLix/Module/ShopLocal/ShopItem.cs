@@ -221,18 +221,18 @@ namespace PeldeLix.Module.ShopLocal {
 		}
 
 		public void watchedRewarded() {
-			int r = getRemainingRewarded();
+			int remaining = getRemainingRewarded();
 			Dictionary<string, object> data = new Dictionary<string, object>();
 			data.Add("Copter", name);
 			// Analytics receives the count as it will be after this view.
-			data.Add("Remaining", r-1);
+			data.Add("Remaining", remaining-1);
 			GameManager.Instance.analyticsManager.printRewarded("Shop", data);
-			afterWatchedRewarded(r);
+			afterWatchedRewarded(remaining);
 
-			r--;
-			DataCache.CacheValue(r, remainingRewardedKey + this.name);
+			remaining--;
+			DataCache.CacheValue(remaining, remainingRewardedKey + this.name);
 			// The count is saved even at zero, so a relock would have nothing left to watch.
-			if(r <= 0) {
+			if(remaining <= 0) {
 				this.Unlock();
 			}else {
 				this.UpdateUI();
