@@ -75,10 +75,10 @@ namespace PeldeLix.Module.ShopLocal {
 		private void UnlockWithDelay() {
 			Unlock();
 		}
-		public void Unlock(bool u = true, bool select = true) {
+		public void Unlock(bool unlock = true, bool select = true) {
 			// Returning early makes repeated unlocks a no-op, so counters and notifications do not
 			// fire twice.
-			if(this.unlocked == u) return;
+			if(this.unlocked == unlock) return;
 
 			if(this.unlockType == UnlockType.PremiumPack) {
 				// Unlocked Premium items sharing the bundle are counted and announced here; the
@@ -95,12 +95,12 @@ namespace PeldeLix.Module.ShopLocal {
 				this.UpdateUI();
 				ShopManager.Instance.UpdateShopUI();
 			}else {
-				// Passing u = false saves the locked state but skips the counter and the
+				// Passing unlock = false saves the locked state but skips the counter and the
 				// notification.
-				DataCache.CacheValue(u ? 1 : 0, unlockKey + this.name);
+				DataCache.CacheValue(unlock ? 1 : 0, unlockKey + this.name);
 				if(select) this.Select();
 
-				if(u) {
+				if(unlock) {
 					ShopManager.Instance.nbUnlocked ++;
 					ShopManager.Instance.updateUnlockedBar();
 					NotificationCenter.Default.SetValueAndForceNotify<ShopItem>(ShopManager.UnlockedItemNotification, this);
