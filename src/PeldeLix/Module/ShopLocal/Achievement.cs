@@ -33,8 +33,8 @@ namespace PeldeLix.Module.ShopLocal {
 				return DataCache.GetInt(oneTimeAchievementKey) == 0 ? 0 : 1;
 			}else {
 				// Total reads the best-stats record, other types read the current stats.
-				JSONObject s = this.type == AchievementType.Total ? getStats(true) : getStats(false);
-				return s[category] != null ? s[category].AsInt : 0;
+				JSONObject stats = this.type == AchievementType.Total ? getStats(true) : getStats(false);
+				return stats[category] != null ? stats[category].AsInt : 0;
 			}
 		}
 

@@ -23,21 +23,21 @@ namespace PeldeLix.Module.ShopLocal {
 		/// trip.
 		/// </summary>
 		public static void setStatsValue(int val, string key, bool best = false) {
-			JSONObject s = getStats(best);
-			s[key] = new JSONNumber(val);
-			saveStats(s, best);
+			JSONObject stats = getStats(best);
+			stats[key] = new JSONNumber(val);
+			saveStats(stats, best);
 		}
 
 		public static void incrementStatsValue(int val, string key, bool best = false) {
-			JSONObject s = getStats(best);
+			JSONObject stats = getStats(best);
 			int cur = 0;
-			JSONNode node = s[key];
+			JSONNode node = stats[key];
 			if(node != null) {
 				cur = node.AsInt;
 			}
 			// A missing key counts as 0, so the first increment by 5 stores 5.
-			s[key] = new JSONNumber(val + cur);
-			saveStats(s, best);
+			stats[key] = new JSONNumber(val + cur);
+			saveStats(stats, best);
 		}
 		#endregion
 	}
