@@ -230,15 +230,15 @@ namespace PeldeLix.Module.Cache
 			if (returnList != null)
 				return returnList;
 			
-			JSONArray jsonObj = GetJSONArray (key, forceReset);
-			if (jsonObj == null)
+			JSONArray jsonArray = GetJSONArray (key, forceReset);
+			if (jsonArray == null)
 				return null;
 
 			Type objType = typeof(T);
 			returnList = new List<T>();
-			for (int i = 0; i < jsonObj.Count; i++) {
+			for (int i = 0; i < jsonArray.Count; i++) {
 				T t = (T)Activator.CreateInstance(objType);
-				t.Init (jsonObj [i].AsObject);
+				t.Init (jsonArray [i].AsObject);
 				returnList.Add (t);
 			}
 
@@ -288,12 +288,10 @@ namespace PeldeLix.Module.Cache
 
 			AddKeyToAllKeys (key);
 
-			Action action = null;
-			action = delegate {
+			Action action = delegate {
 				StoreData (key, cachedData.ToString ());
 				if (!keepOnLogout)
 					StoreData (_keyForKeys, _keysToRemove.ToString ());
-				return;
 			};
 
 			MainThreadExecutor.executeInFixedUpdate (action);
@@ -304,11 +302,11 @@ namespace PeldeLix.Module.Cache
 			if (_arrays == null)
 				return null;
 			
-			bool isInList = _arrays.ContainsKey (key);
+			bool isInArrays = _arrays.ContainsKey (key);
 
 			// Cached in this frame: stored at the next fixed update.
-			if (isInList && !forceReset && !HasDataKey (key)) {
-				return _arrays [key] as JSONArray;
+			if (isInArrays && !forceReset && !HasDataKey (key)) {
+				return _arrays [key];
 			}
 
 			if (!HasDataKey (key))
@@ -327,7 +325,7 @@ namespace PeldeLix.Module.Cache
 					long lifeTime = dataObj ["lifetime"].AsLong;
 					if (lifeTime < 0 || now - pastTime < lifeTime) {
 						if (!forceReset)
-							return isInList ? _arrays [key] as JSONArray : JSONNode.Parse (dataObj ["data"]).AsArray;
+							return isInArrays ? _arrays [key] : JSONNode.Parse (dataObj ["data"]).AsArray;
 					}
 				}
 			} catch (Exception e) {

@@ -75,10 +75,10 @@ namespace PeldeLix.Module.ShopLocal {
 		private void UnlockWithDelay() {
 			Unlock();
 		}
-		public void Unlock(bool u = true, bool select = true) {
+		public void Unlock(bool unlock = true, bool select = true) {
 			// Returning early makes repeated unlocks a no-op, so counters and notifications do not
 			// fire twice.
-			if(this.unlocked == u) return;
+			if(this.unlocked == unlock) return;
 
 			if(this.unlockType == UnlockType.PremiumPack) {
 				// Unlocked Premium items sharing the bundle are counted and announced here; the
@@ -95,12 +95,12 @@ namespace PeldeLix.Module.ShopLocal {
 				this.UpdateUI();
 				ShopManager.Instance.UpdateShopUI();
 			}else {
-				// Passing u = false saves the locked state but skips the counter and the
+				// Passing unlock = false saves the locked state but skips the counter and the
 				// notification.
-				DataCache.CacheValue(u ? 1 : 0, unlockKey + this.name);
+				DataCache.CacheValue(unlock ? 1 : 0, unlockKey + this.name);
 				if(select) this.Select();
 
-				if(u) {
+				if(unlock) {
 					ShopManager.Instance.nbUnlocked ++;
 					ShopManager.Instance.updateUnlockedBar();
 					NotificationCenter.Default.SetValueAndForceNotify<ShopItem>(ShopManager.UnlockedItemNotification, this);
@@ -221,18 +221,18 @@ namespace PeldeLix.Module.ShopLocal {
 		}
 
 		public void watchedRewarded() {
-			int r = getRemainingRewarded();
+			int remaining = getRemainingRewarded();
 			Dictionary<string, object> data = new Dictionary<string, object>();
 			data.Add("Copter", name);
 			// Analytics receives the count as it will be after this view.
-			data.Add("Remaining", r-1);
+			data.Add("Remaining", remaining-1);
 			GameManager.Instance.analyticsManager.printRewarded("Shop", data);
-			afterWatchedRewarded(r);
+			afterWatchedRewarded(remaining);
 
-			r--;
-			DataCache.CacheValue(r, remainingRewardedKey + this.name);
+			remaining--;
+			DataCache.CacheValue(remaining, remainingRewardedKey + this.name);
 			// The count is saved even at zero, so a relock would have nothing left to watch.
-			if(r <= 0) {
+			if(remaining <= 0) {
 				this.Unlock();
 			}else {
 				this.UpdateUI();
