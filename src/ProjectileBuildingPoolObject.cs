@@ -4,11 +4,11 @@ using PeldeLix.Module.Pooling;
 public class ProjectileBuildingPoolObject : PoolObject {
 
     public override void AfterSpawn() {
-        base.gameObject.SetActive(true);
+        gameObject.SetActive(true);
     }
 
     public override void BeforeDespawn() {
-        base.gameObject.SetActive(false);
+        gameObject.SetActive(false);
 
         // A WeaponLifeTime added while in use is removed, so a reused projectile does not carry an
         // old timer.
